@@ -1,0 +1,15 @@
+namespace BestHTTP
+{
+    /// <summary>
+    /// Request verbs the client can send.
+    /// </summary>
+    public enum HTTPMethods
+    {
+        Get,
+        Head,
+        Post,
+        Put,
+        Delete,
+        Patch
+    }
+}

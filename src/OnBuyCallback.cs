@@ -1,0 +1,4 @@
+/// <summary>
+/// 购买回调
+/// </summary>
+public delegate void OnBuyCallback();

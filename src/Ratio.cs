@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode too, so the scale also appears in the editor.
+/// </summary>
+[ExecuteInEditMode]
+public class Ratio : MonoBehaviour
+{
+	private void Awake()
+	{
+		float num = (float)Screen.width / (float)Screen.height;
+		// Shrinks content on screens narrower than 2:3 (640x960). For example, 9:16 gives a scale
+		// of about 0.84.
+		if (num > 16f / 24f)
+		{
+			base.transform.localScale = Vector3.one;
+		}
+		else
+		{
+			base.transform.localScale = Vector3.one * num * 960f / 640f;
+		}
+	}
+}

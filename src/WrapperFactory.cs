@@ -1,0 +1,4 @@
+/// <summary>
+/// Creates an empty wrapper for the reader to fill.
+/// </summary>
+public delegate IJsonWrapper WrapperFactory();
