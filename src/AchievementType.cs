@@ -16,5 +16,6 @@ public enum AchievementType
     OneFinger = 7,
     Lucky = 8,
     SpeedSKing = 9,
-    Excavate = 10
+    Excavate = 10,
+    None = 11
 }

@@ -443,7 +443,7 @@ public class Factory : MonoBehaviour
             double add = 1;
             foreach (Item item in Factory.items.Values)
             {
-                if (item.type != Item.TYPE.全局 || item.count == 0) continue;
+                if (item.type != Item.TYPE.增加整体产量 || item.count == 0) continue;
                 if (add < item.globalAdd)
                 {
                     add = item.globalAdd;
@@ -464,7 +464,7 @@ public class Factory : MonoBehaviour
             long add = 1;
             foreach (Item item in Factory.items.Values)
             {
-                if (item.type != Item.TYPE.全局 || item.count == 0) continue;
+                if (item.type != Item.TYPE.增加整体产量 || item.count == 0) continue;
                 if (add < item.click)
                 {
                     add = (long)item.click;

@@ -190,11 +190,11 @@ public class GameUI : MonoBehaviour
         {
             // Pop has already incremented Count, so Count - 1 is the number of characters before
             // this one.
-            go.GetComponent<Man>().Init(outPos, rect, PersonPool.Count - 1 >= Factory.MaxVisual ? Man.STATUS.人不足 : Man.STATUS.正常进去 );
+            go.GetComponent<Man>().Init(outPos, rect, PersonPool.Count - 1 >= Factory.MaxVisual ? Man.STATUS.出来就死掉 : Man.STATUS.正常出来 );
         }
         else
         {
-            go.GetComponent<Man>().Init(outPos, rect, PersonPool.Count - 1 >= Factory.MaxVisual ?  Man.STATUS.正常出来 : Man.STATUS.正常进去);
+            go.GetComponent<Man>().Init(outPos, rect, PersonPool.Count - 1 >= Factory.MaxVisual ?  Man.STATUS.正常出来 : Man.STATUS.正常出来);
         }
         go.transform.localEulerAngles = Vector3.zero;
     }
@@ -235,9 +235,9 @@ public class GameUI : MonoBehaviour
         }
         New(true);
         HpCtr.Play(house.transform, Factory.ManualSpeed); //玩家抢夺子孙的效果
-        // After 15 taps with the tutorial finished, the store flag is updated and the tutorial
+        // After 15 taps on the first tutorial step, the store flag is updated and the tutorial
         // moves to the add step.
-        if (Stat.clickTimes >= 15 && NewBie.step == NewBieStep.STEP_OVER)
+        if (Stat.clickTimes >= 15 && NewBie.step == NewBieStep.CLICK_HOUSE)
         {
             Operate.UpdateStoreFlag();
             NewBie.step = NewBieStep.CLICK_ADD;

@@ -56,7 +56,7 @@ public class ItemCtr : MonoBehaviour {
 				MessageBox.Show(item.spriteName, item.itemName, item.desc, item.lockDesc);
 				return;
 			}
-			if(item.costType == CostType.Common)
+			if(item.costType == CostType.Son)
 			{
 				BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, 0, item.desc, OnBuy);
 			}else if(item.costType == CostType.Coin)
@@ -103,7 +103,7 @@ public class ItemCtr : MonoBehaviour {
 		{
 			// The cost is cast to an unsigned integer, so fractional costs are truncated.
 			Factory.HistoryCoinCost += (ulong)item.cost;
-		}else if(item.costType == CostType.Common)
+		}else if(item.costType == CostType.Son)
 		{
 			Factory.HistoryCost += (ulong)item.cost;
 		}

@@ -61,7 +61,7 @@ public class MessageBox : MonoBehaviour {
 	/// title must not be null because Equals is called on it. A null or empty submit hides the main
 	/// button.
 	/// </summary>
-	public static void Show(string iconName,string title,string desc,string lockDesc,string submit = null){
+	public static void Show(string iconName,string title,string desc,string lockDesc = null,string submit = null){
 		if (instance == null)
 			return;
 		// Only this exact title shows the second button, and the main button moves left to make

@@ -28,11 +28,11 @@ public class MountainSkillInfo : MonoBehaviour
         {
             if (level < costCondition)
             {
-                return CostType.MAN;
+                return CostType.Son;
             }
             else
             {
-                return CostType.COIN;
+                return CostType.Coin;
             }
         }
     }

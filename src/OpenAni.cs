@@ -3,12 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-public enum DIR
-{
-    左,
-    右
-}
-
 /// <summary>
 /// Drives the opening fight: the enemy roams until its health bar empties, then a knockout sequence
 /// and closing dialogue run. Skill buttons reach it through the static instance.

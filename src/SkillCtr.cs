@@ -48,7 +48,7 @@ public class SkillCtr : MonoBehaviour
 			// Below max level the buy dialog opens, and its price type picks people or coins.
 			if(item.count < Factory.mountSkills[item.index].maxLevel)
 			{
-				if(item.costType == CostType.Man)
+				if(item.costType == CostType.Son)
 				{
 					BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 				}
@@ -82,7 +82,7 @@ public class SkillCtr : MonoBehaviour
 		// closes at max level.
 		if(item.count < Factory.mountSkills[item.index].maxLevel && isBuy == true)
 		{
-			if(item.costType == CostType.Man)
+			if(item.costType == CostType.Son)
 			{
 				BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 			}
@@ -118,7 +118,7 @@ public class SkillCtr : MonoBehaviour
 		if (item.costType == CostType.Coin) {
 			// Spend totals are kept apart by currency.
 			Factory.HistoryCoinCost += (ulong)item.cost;
-		} else if(item.costType == CostType.Man) {
+		} else if(item.costType == CostType.Son) {
 			Factory.HistoryCost += (ulong)item.cost;
 		}
 

@@ -22,7 +22,7 @@ public class SkillItem : MonoBehaviour
 		get
 		{ 
 			// Only the price in the skill's own currency is returned.
-			return Factory.mountSkills [index].type == CostType.Man ? Factory.mountSkills [index].manCost : Factory.mountSkills [index].coinCost;
+			return Factory.mountSkills [index].type == CostType.Son ? Factory.mountSkills [index].manCost : Factory.mountSkills [index].coinCost;
 		}
 	}
 	public string desc
