@@ -1,7 +1,7 @@
 // Stand-in for the game's activation server (the page ActivityCodeBox posts to, /ygys/activate): it takes the
 // form fields c (code) and u (device id) and answers {"errno":0,"data":{"type","num","memo"}} for a code in
 // codes.txt (lines "code,type,num,memo"; type 1 unlocks levels 5-8, type 2 gives num coins), or errno 1 with an
-// errmsg for an unknown code or one this device has already used during this run.
+// errmsg for an unknown code. A code used again is refused by the game itself, which remembers it.
 // Usage: dotnet run --project stubs/ActivationServer PORT
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory,
         codes[f[0].Trim()] = f;
     }
 }
-HashSet<string> used = new HashSet<string>();
 HttpListener listener = new HttpListener();
 listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 listener.Start();
@@ -45,10 +44,6 @@ while (true)
     if (!codes.TryGetValue(code, out string[] row))
     {
         answer = new { errno = 1, errmsg = "激活码无效" };
-    }
-    else if (!used.Add(code + "\n" + device))
-    {
-        answer = new { errno = 1, errmsg = "该激活码已使用过" };
     }
     else
     {
