@@ -27,7 +27,7 @@ public class MoutainSkillCtr : MonoBehaviour {
         get
         {
             // timeCost is in minutes, hence the factor of 60.
-            return calculateTime >= 0 && calculateTime < info.timeCost * 60f;
+            return calculateTime > 0 && calculateTime < info.timeCost * 60f;
         }
     }
 
