@@ -17,6 +17,9 @@ public static class Play
         }
     }
 
+    // A base URL that every web request of the game goes to instead (the engine's WWW_REDIRECT), or null.
+    public static string WwwRedirect;
+
     public static string NewData()
     {
         return Directory.CreateTempSubdirectory("play").FullName;
@@ -43,6 +46,8 @@ public static class Play
         };
         psi.Environment["PERSISTENT_DATA_PATH"] = dataPath;
         psi.Environment["RANDOM_SEED"] = "1";
+        if (WwwRedirect != null)
+            psi.Environment["WWW_REDIRECT"] = WwwRedirect;
         using var p = Process.Start(psi);
         var err = p.StandardError.ReadToEndAsync();
         var output = p.StandardOutput.ReadToEndAsync();
