@@ -86,7 +86,9 @@ static partial class MainScene
         go.Btn("share", "60005");
         go.Spr("coin_icon", "70000").Add<RewardDesc>();
         go.Spr("rewarddesc").Lbl("Label");
-        go.Add<AchievementCtr>().Fill("bonus");
+        var ac = go.Add<AchievementCtr>();
+        ac.bonus = go.Lbl("bonus", "领取奖励", false);
+        ac.Fill();
         return go;
     }
 

@@ -108,6 +108,8 @@ public class ItemCtr : MonoBehaviour {
 			Factory.HistoryCost += (ulong)item.cost;
 		}
 		item.count++;
+		// Level items multiply their level's speed through Factory.levelAdds, built from owned items.
+		Factory.InitLevelAdd();
 		StoreUI.Redraw();
 		Operate.UpdateStoreFlag();
 		// Assigning Toy.count to itself is used to run its setter.

@@ -33,6 +33,19 @@ public static class Play
         return data;
     }
 
+    // Sets saved PlayerPrefs entries ("s coin 300": type i/f/s, key, value) over the save in dataPath.
+    public static string Set(string data, params string[] prefs)
+    {
+        File.AppendAllLines(Path.Combine(data, "playerprefs.txt"), prefs.Select(p => p.Replace(' ', '\t')));
+        return data;
+    }
+
+    // A value in the saved PlayerPrefs (coins show nowhere on screen).
+    public static string Pref(string data, string key)
+    {
+        return File.ReadLines(Path.Combine(data, "playerprefs.txt")).Select(l => l.Split('\t')).Last(p => p[1] == key)[2];
+    }
+
     public static (string stdout, string stderr) Run(string dataPath, params string[] commands)
     {
         var psi = new ProcessStartInfo("dotnet", "\"" + Dll + "\"")
