@@ -106,7 +106,7 @@ static partial class MainScene
         Event(re, 1, "coin", 0, 10, 100, 1);
         Event(re, 2, "coin", 0, 50, 30, 5);
         Event(re, 3, "building", 1, 5, 50, 2);
-        Event(re, 4, "son", 0, 1000, 40, 1);
+        Event(re, 4, "son", 0, 1000, 50, 1);
         Event(re, 5, "son", 0, 1001, 30, 3);
         Event(re, 6, "son", 0, 1002, 20, 5);
         var rr = mp.Kid("randomReward").Add<RandomReward>();
@@ -115,9 +115,10 @@ static partial class MainScene
             rr.RewardBtnPos[i] = new Vector3(-200 + i % 3 * 200, 200 - i / 3 * 150, 0);
         rr.cbReward = mp.Btn("cbReward", null, false);
         rr.cbReward.Tw<TweenPosition>(1f);
-        rr.cbReward.Fade(1f, 0f, 1f);
+        rr.cbReward.Fade(0f, 1f, 1f, true);
         rr.cbReward.Lbl("Label", "", false);
         rr.sonReward = mp.Btn("sonReward", "20610", false);
+        rr.sonReward.transform.localPosition = new Vector3(180, 350, 0);
         rr.sonReward.Tw<TweenColor>(0.2f).from = Color.red;
         rr.sonReward.Fade(1f, 0f, 2f);
         rr.skillBtns = mc.skill;
