@@ -218,13 +218,15 @@ public class Factory : MonoBehaviour
 
     public static void UpdateSpeed()
     {
-        if (CurrSpeed == PreSpeed)
+        // Reading CurrSpeed overwrites PreSpeed, so the old rate is taken first.
+        double oldSpeed = PreSpeed;
+        if (CurrSpeed == oldSpeed)
         {
             return;
         }
         // Banks what accrued at the old rate before restarting the clock, so Total does not apply
         // the new rate to past time.
-        HistoryCount += (ulong)((Time.time - time) * PreSpeed);
+        HistoryCount += (ulong)((Time.time - time) * oldSpeed);
         time = Time.time;
         PreSpeed = CurrSpeed;
     }

@@ -158,4 +158,13 @@ public class StartJobsTests
         Assert.Contains("/level2/arraw/arrawDesc: 这么快就100个儿孙了", s[8]);
         Assert.Contains("error: no active", s[9]);
     }
+
+    [Fact]
+    public void ABuildingBoughtLateAddsItsSpeedFromThenOnOnly()
+    {
+        var s = Screens(Set(PastOpening(), "s history_count 5000", "i level_1_amount 10"), "wait 202.5", "look title",
+            "tap level1/addBtn", "tap buyBtn", "look title");
+        Assert.Contains("UI/title/speed: 1.1/秒", s[1]);
+        Assert.Equal(Total(s[0]) - 40, Total(s[1]));
+    }
 }
