@@ -57,6 +57,7 @@ public class NewBie : MonoBehaviour {
 		// dereferences instance.
 		instance = this;
         step = (NewBieStep)PlayerPrefs.GetInt("newbie", 0); 
+        step_notify = (NewBieStep)PlayerPrefs.GetInt("newbie_notify", (int)NewBieStep.END);
 	}
 
 	// Use this for initialization

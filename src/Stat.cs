@@ -52,7 +52,7 @@ public class Stat : MonoBehaviour
 			try
 			{
 				// A bad saved birth time is ignored and dt keeps its old value.
-				dt = System.DateTime.FromFileTimeUtc(System.Convert.ToInt64(birth));
+				dt = System.DateTime.FromFileTime(System.Convert.ToInt64(birth));
 			}catch{}
 		}
 	}

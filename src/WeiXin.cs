@@ -47,7 +47,7 @@ public class WeiXin : MonoBehaviour {
         {
             try
             {
-                dt = DateTime.FromFileTimeUtc(Convert.ToInt64(dtTemp));
+                dt = DateTime.FromFileTime(Convert.ToInt64(dtTemp));
             }
             catch { }
         }
@@ -62,8 +62,7 @@ public class WeiXin : MonoBehaviour {
             if (lastShareType == 1)
             {
                
-                // DateTime.Now is compared with a value restored through UTC file time, and the
-                // stored moment is kept.
+                // dt is restored from its UTC file time as local time, like DateTime.Now.
                 if (DateTime.Now.Subtract(dt).TotalSeconds >= DELTA_TIME)
                 {//分享后的操作
 

@@ -229,7 +229,7 @@ public class mEaster : MonoBehaviour {
     {
         StopCoroutine("Appear");
         StopCoroutine("move");
-        StopCoroutine("Kill");
+        StopCoroutine("kill");
         StopCoroutine("say");
         // Children of HProot are destroyed before it is hidden so the next round starts empty.
         ReSetHProot();

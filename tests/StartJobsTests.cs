@@ -137,6 +137,10 @@ public class StartJobsTests
         Assert.Contains("草丛X10", s[1]);
         Assert.Contains("/level2/arraw: [arraw]", s[2]);
         Assert.Contains("/store/root/印度草/buyFlag: [buyFlag]", s[3]);
+        // The second tutorial step (the store arrow after 5000 descendants) is kept too.
+        data = Set(PastOpening(), "s click_times 200", "s history_count 6000", "i newbie 20");
+        Assert.Contains("storeBtn/arraw3: [arraw]", Screens(data, "wait 3", "look arraw3", "quit")[0]);
+        Assert.Contains("storeBtn/arraw3: [arraw]", Screens(data, "wait 3", "look arraw3")[0]);
     }
 
     [Fact]

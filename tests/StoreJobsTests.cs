@@ -137,7 +137,7 @@ public class StoreJobsTests
         Assert.DoesNotContain("share", s[9]);
         Assert.Equal("20", Pref(data, "coin"));
         // An hour ago by the clock the game compares with (local time, read back as UTC ticks).
-        long hourAgo = new DateTime(DateTime.Now.AddHours(-1).Ticks, DateTimeKind.Utc).ToFileTimeUtc();
+        long hourAgo = DateTime.Now.AddHours(-1).ToFileTimeUtc();
         s = Screens(Set(data, "s weixin " + hourAgo), "wait 2.5", "tap systemBtn", "look shareInfo", "tap shareBtn", "tap submit",
             "look MessageBox", "quit");
         Assert.Matches("/shareInfo/desc: (2:00:00|1:59:[0-5][0-9])", s[0]);
