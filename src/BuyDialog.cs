@@ -95,7 +95,8 @@ public class BuyDialog : MonoBehaviour {
 
     void ShowCount(int count)
     {
-        countLabel.gameObject.SetActive(true);
+        // A negative count means there is none to show, as in ShowCoin2.
+        countLabel.gameObject.SetActive(count >= 0);
         countLabel.text = string.Format(TxtReader.LocalString("buydialog_count"), count);
     }
 }

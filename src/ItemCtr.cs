@@ -110,6 +110,7 @@ public class ItemCtr : MonoBehaviour {
 		item.count++;
 		// Level items multiply their level's speed through Factory.levelAdds, built from owned items.
 		Factory.InitLevelAdd();
+		Factory.UpdateSpeed();
 		StoreUI.Redraw();
 		Operate.UpdateStoreFlag();
 		// Assigning Toy.count to itself is used to run its setter.

@@ -106,11 +106,11 @@ public class StoreUI : MonoBehaviour
             }
         }
         isInit = true;
-
+        Redraw();
     }
     public static void Redraw()
     {
-        // Redraw can be called before Start has built the icons; it is ignored until then.
+        // Redraw can be called before Start has built the icons; it is ignored until then, and Start draws once built.
         if (instance == null || instance.isInit == false)
             return;
         foreach (Transform child in instance.root)

@@ -113,7 +113,7 @@ public class MountainJobsTests
         Assert.DoesNotContain(Sk + "1002/mask", s[6]);
         Assert.Matches(Sk + "1005/time: 09:5[0-9]:[0-5][0-9]", s[6]);
         Assert.Contains("UI/BuyDialog/priceLabel: 600金币", s[7]);
-        Assert.Contains("UI/BuyDialog/descLabel: 技能冷却600秒，花金币可立即冷却。", s[7]);
+        Assert.Contains("UI/BuyDialog/descLabel: 技能冷却中，花费600金币可立即冷却。", s[7]);
         Assert.DoesNotContain(Sk + "1000/mask", s[8]);
         Assert.Contains(Sk + "1001/mask", s[8]);
         Assert.Contains("UI/MessageBox/clueLabel: 金币不够！", s[9]);

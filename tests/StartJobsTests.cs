@@ -161,6 +161,9 @@ public class StartJobsTests
         Assert.Contains("error: no active", s[7]);
         Assert.Contains("/level2/arraw/arrawDesc: 这么快就100个儿孙了", s[8]);
         Assert.Contains("error: no active", s[9]);
+        // At the share step (16, CLICK_STORE3) the share arrow shows on the session's first store visit.
+        s = Screens(Set(PastOpening(), "i newbie 16"), "wait 2.5", "tap storeBtn", "look arrawShare", "quit");
+        Assert.Contains("/store/arrawShare: [arrawShare]", s[0]);
     }
 
     [Fact]

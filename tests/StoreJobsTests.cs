@@ -13,8 +13,8 @@ public class StoreJobsTests
     {
         var s = Screens(Set(PastOpening(), "s history_count 10000", "i level_1_amount 10", "s coin 100"), "wait 2.5",
             "look storeBtn", "tap storeBtn", "look storeBtn", "look store/root", "tap 豪宅", "look MessageBox", "tap 茅屋", "look MessageBox",
-            "tap MessageBox/closeBtn", "tap 印度草", "look BuyDialog", "tap buyBtn", "look MessageBox", "tap MessageBox/closeBtn",
-            "wait 0.2", "look title", "tap 5号电池", "look BuyDialog", "tap buyBtn", "look 5号电池", "tap gameBtn", Rep(100, "tap house"),
+            "tap MessageBox/closeBtn", "wait 100", "look title", "tap 印度草", "look BuyDialog", "tap buyBtn", "look MessageBox",
+            "tap MessageBox/closeBtn", "wait 0.2", "look title", "tap 5号电池", "look BuyDialog", "tap buyBtn", "look 5号电池", "tap gameBtn", Rep(100, "tap house"),
             "tap level1/addBtn", "tap buyBtn", "tap BuyDialog/closeBtn", "look storeBtn", "tap storeBtn", "look 豪宅", "tap 豪宅",
             "look BuyDialog", "tap buyBtn", "tap gameBtn", "look house", "tap house", "look house");
         Assert.Contains("storeBtn/storeFlag: [newflag]", s[0]);
@@ -25,18 +25,19 @@ public class StoreJobsTests
         Assert.Contains("UI/MessageBox/lockLabel: 点击房子100次后解锁。", s[3]);
         Assert.Contains("UI/MessageBox/clueLabel: 遮风挡雨的小茅屋", s[4]);
         Assert.DoesNotContain("lockLabel", s[4]);
-        Assert.Contains("UI/BuyDialog/priceLabel: 200儿孙", s[5]);
-        Assert.Contains("繁殖速度又提升了2倍", s[6]);
-        Assert.Contains("UI/title/speed: 2.0/秒", s[7]);
-        Assert.InRange(Total(s[7]), 9800, 9820);
-        Assert.Contains("UI/BuyDialog/priceLabel: 100金币", s[8]);
-        Assert.Contains(Root + "5号电池/buyFlag: [buyFlag]", s[9]);
-        Assert.Contains("storeBtn/storeFlag: [newflag]", s[10]);
-        Assert.Contains(Root + "豪宅/newFlag: [newFlag]", s[11]);
-        Assert.DoesNotContain("lockFlag", s[11]);
-        Assert.Contains("UI/BuyDialog/priceLabel: 5,000儿孙", s[12]);
-        Assert.Contains("/game/house: [10010]", s[13]);
-        Assert.Contains("/game/house/Hp: +20", s[14]);
+        Assert.Contains("UI/BuyDialog/priceLabel: 200儿孙", s[6]);
+        Assert.Contains("繁殖速度又提升了2倍", s[7]);
+        Assert.Contains("UI/title/speed: 2.0/秒", s[8]);
+        // Production before the purchase stays at the old rate: only the price comes off.
+        Assert.InRange(Total(s[8]), Total(s[5]) - 200, Total(s[5]) - 195);
+        Assert.Contains("UI/BuyDialog/priceLabel: 100金币", s[9]);
+        Assert.Contains(Root + "5号电池/buyFlag: [buyFlag]", s[10]);
+        Assert.Contains("storeBtn/storeFlag: [newflag]", s[11]);
+        Assert.Contains(Root + "豪宅/newFlag: [newFlag]", s[12]);
+        Assert.DoesNotContain("lockFlag", s[12]);
+        Assert.Contains("UI/BuyDialog/priceLabel: 5,000儿孙", s[13]);
+        Assert.Contains("/game/house: [10010]", s[14]);
+        Assert.Contains("/game/house/Hp: +20", s[15]);
     }
 
     [Fact]
@@ -156,6 +157,7 @@ public class StoreJobsTests
             "tap buyBtn", "look MessageBox", "quit");
         Assert.Contains("UI/LevelLimitBox/desc: 5~8关卡尚未开启", s[0]);
         Assert.Contains("UI/BuyDialog/priceLabel: 300金币", s[1]);
+        Assert.DoesNotContain("countLabel", s[1]);
         Assert.Contains("UI/MessageBox/clueLabel: 金币不够！", s[2]);
         s = Screens(Set(data, "s coin 300"), "wait 2.5", "tap level5/addBtn", "tap LevelLimitBox/buyBtn", "tap buyBtn",
             "look MessageBox", "tap MessageBox/closeBtn", "tap level5/addBtn", "look BuyDialog", "tap buyBtn", "look level5",
