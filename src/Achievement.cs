@@ -127,8 +127,10 @@ public class AchievementCtr : MonoBehaviour
             transform.Find("coin_icon").GetComponent<UISprite>().spriteName = "21045_5";
         if (info.type == AchievementType.MoveMoutain || info.type == AchievementType.Item) 
         {
+            // The icon drops one depth only when it first becomes 10045, not on every redraw.
+            if (transform.Find("coin_icon").GetComponent<UISprite>().spriteName != "10045")
+                transform.Find("coin_icon").GetComponent<UISprite>().depth--;
             transform.Find("coin_icon").GetComponent<UISprite>().spriteName = "10045";
-            transform.Find("coin_icon").GetComponent<UISprite>().depth--;
         }
         info.isGetReward = (PlayerPrefs.GetInt("achivRewardIsGeted" + info.id, 0) != 0);
         info.isShared = (PlayerPrefs.GetInt("achivmentID" + info.id + "isShare", 0) != 0);
@@ -348,6 +350,7 @@ public class AchievementTypeCtr : MonoBehaviour
         catch (Exception)
         {
             MessageBox.Show(string.Empty, "提示", "网络异常，请重试!", string.Empty);
+            yield break;
         }
         if (dic == null || !dic.Contains("errno") || dic["errno"].ToString() != "0")
         {

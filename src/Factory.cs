@@ -171,7 +171,13 @@ public class Factory : MonoBehaviour
             {
                 speed *= MountainCtr.speedUpCount;
             }
-            // Every read also overwrites PreSpeed with the speed just computed.
+            // Every read also overwrites PreSpeed with the speed just computed, banking first what
+            // accrued at the old rate, so Total does not apply a new rate to past time.
+            if (speed != PreSpeed)
+            {
+                HistoryCount += (ulong)((Time.time - time) * PreSpeed);
+                time = Time.time;
+            }
             PreSpeed = speed;
             return speed;
         }

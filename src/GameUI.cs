@@ -91,6 +91,9 @@ public class GameUI : MonoBehaviour
 
     void OnEnable()
     {
+        // A 10-second window cut off when this screen was hidden ended with it; the next tap opens
+        // a new one.
+        checkClickHouse = 0;
         if (!HighFrame)
         {
             return;
@@ -162,8 +165,6 @@ public class GameUI : MonoBehaviour
         bkgSprite.width = (int)(bkgSprite.width * 1.3f);
         bkgSprite.height = (int)(bkgSprite.height * 1.3f);
 
-        // Resetting here lets the next tap start another 10-second window even if one is running.
-        checkClickHouse = 0;
         foreach (Transform child in this.transform)
         {
             LevelInfo info = child.GetComponent<LevelInfo>();

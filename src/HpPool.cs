@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class HpPool
 {
     private static Queue<GameObject> list = new Queue<GameObject>();
+    private static Queue<GameObject> listBao = new Queue<GameObject>();
     public static int Count = 0;
 
     public static void Init(Transform root)
@@ -40,13 +41,13 @@ public class HpPool
     public static GameObject PopBao(Transform root)
     {
         Count++;
-        if (list.Count == 0)
+        if (listBao.Count == 0)
         {
-            // The refill here uses the showHPcost prefab, but the queue mixes objects from both
-            // prefabs, so PopBao may return a showHPcostN instance.
-            list.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcost, root));
+            // Crit pop-ups come from the showHPcost prefab and keep a queue of their own, so
+            // PopBao never returns a showHPcostN instance.
+            listBao.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcost, root));
         }
-        GameObject go = list.Dequeue();
+        GameObject go = listBao.Dequeue();
         go.name = "HPBaoshow";
         return go;
     }
@@ -55,9 +56,11 @@ public class HpPool
     public static void Push(GameObject hp)
     {
         Count--;
-        // Returned objects are deactivated and renamed so a later Pop sees them as unused.
+        // Returned objects go back to the queue of their prefab, deactivated and renamed so a
+        // later Pop sees them as unused.
+        Queue<GameObject> queue = hp.name == "HPBaoshow" ? listBao : list;
         hp.SetActive(false);
         hp.name = "HPunuse";
-        list.Enqueue(hp);
+        queue.Enqueue(hp);
     }
 }

@@ -169,7 +169,7 @@ public class Mountain : MonoBehaviour
             {
                 // A duplicate level is only logged. It gets no button, so the button for each
                 // level lands at obj[level-1] only while levels are unique and run 1..n in order.
-                Debug.LogError(string.Format("{0}和{1}的index重复了", name, Factory.mountains[m.level].name));
+                Debug.LogError(string.Format("{0}和{1}的index重复了", m.name, Factory.mountains[m.level].name));
             }
             else
             {
@@ -192,9 +192,8 @@ public class Mountain : MonoBehaviour
                         g.transform.Find("select").gameObject.GetComponent<UISprite>().gameObject.SetActive(false);
                     }
                     small.transform.Find("select").gameObject.GetComponent<UISprite>().gameObject.SetActive(true);
-                    // Reads the index from the button's "index" child label, not from the label
-                    // set above.
-                    int index = int.Parse(small.transform.Find("index").gameObject.GetComponent<UILabel>().text.ToString());
+                    // Reads the index back from the label set above.
+                    int index = int.Parse(small.GetComponentInChildren<UILabel>().text.ToString());
                     info = Factory.mountains[index];
                     small.transform.Find("newflag").gameObject.SetActive(false);
                     Redraw();
@@ -598,8 +597,8 @@ public class Mountain : MonoBehaviour
 
     IEnumerator rewardeffect()
     {
-        // The three pop-ups start 0.5 s apart and are hidden after 1.5 s, which is when their
-        // position tweens end.
+        // The three pop-ups start 0.5 s apart and are hidden together 1.5 s after the first, when
+        // its position tween ends; the level buttons wait for the same moment (onRewardGetting).
         onRewardGetting = true;
         Vector3 pos = new Vector3(0, -50, 0);
         

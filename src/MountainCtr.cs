@@ -588,7 +588,6 @@ public class MountainCtr : MonoBehaviour
         double timeCount = 0;
         int add = 1;
         int count = 0;
-        isCalculate = true;
         DateTime time = DateTime.Now.AddSeconds(Factory.mountSkills[1000].duration);
         TimeSpan timespan = time -  DateTime.Now;
         while (true)
@@ -630,8 +629,10 @@ public class MountainCtr : MonoBehaviour
                 Factory.mountSkills[1000].onDouble = false;
                 isUsing = false;
                 Factory.mountSkills[1000].onUse = false;
-                // Stopping by name ends this loop at its next yield.
+                // Stopping by name ends this loop at its next yield, so it leaves here before
+                // another pass of hits.
                 StopCoroutine("autoAtt");
+                yield break;
             }
         }
     }

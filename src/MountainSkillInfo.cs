@@ -71,9 +71,9 @@ public class MountainSkillInfo : MonoBehaviour
         PlayerPrefs.SetString(key + "_level", level.ToString());
         PlayerPrefs.SetInt(key + "_opened", isOpen ? 1 : 0);
         PlayerPrefs.SetInt(key + "_onCosted", onCost ? 1 : 0);
-        // Stored with the current culture's DateTime format, and parsed back with the same culture
-        // in Restore.
-        PlayerPrefs.SetString(key + "_dateTimeCosted", dateTimeCost.ToString());
+        // Stored in the invariant culture's DateTime format, and parsed back with it in Restore,
+        // so a change of the device's locale between sessions still reads it.
+        PlayerPrefs.SetString(key + "_dateTimeCosted", dateTimeCost.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void Restore()
@@ -84,7 +84,7 @@ public class MountainSkillInfo : MonoBehaviour
         onCost = PlayerPrefs.GetInt(key + "_onCosted", 0) == 0 ? false : true;
         // With no saved value the cooldown end defaults to now, so a fresh skill starts off
         // cooldown.
-        dateTimeCost = DateTime.Parse(PlayerPrefs.GetString(key + "_dateTimeCosted", DateTime.Now.ToString()));
+        dateTimeCost = DateTime.Parse(PlayerPrefs.GetString(key + "_dateTimeCosted", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>

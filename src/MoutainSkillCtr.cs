@@ -166,6 +166,7 @@ public class MoutainSkillCtr : MonoBehaviour {
         calculateTime = -1;
         time.gameObject.SetActive(false);
         info.dateTimeCost = DateTime.Now;
+        temp = TimeSpan.Zero;
     }
 
     /// <summary>

@@ -198,11 +198,12 @@ public class OpenAni : MonoBehaviour {
         // the skill multiplies it by 20, 0.007 per hit, about 143 hits.
         hpLen.value -= costValue;
 
-        if (hpLen.value <= 0)
+        if (hpLen.value <= 0 && hpLen.gameObject.activeSelf)
         {
-            // This check can fire on every hit once the bar is at 0, so Disappear2 may be started
-            // more than once by repeated hits.
+            // The bar is hidden at once, so hits after the one that empties it start no second
+            // knockout.
             StartCoroutine(Disappear2());
+            hpLen.gameObject.SetActive(false);
         }
     }
 	
@@ -353,6 +354,8 @@ public class OpenAni : MonoBehaviour {
             }
 
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.2f));
+            // The bar may have emptied during the pauses; the knockout then owns the tween.
+            if (hpLen.value <= 0f) { break; }
 
             //移动
             float k = 0.6f;
@@ -440,7 +443,7 @@ public class OpenAni : MonoBehaviour {
 
         zhiMan.gameObject.SetActive(false);
         tr.enabled = false;
-        zhiMan.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        zhiMan.transform.localRotation = new Quaternion(0, 0, 0, 1);
 
         star.SetActive(true);
         star.GetComponent<TweenScale>().enabled = true;
@@ -512,8 +515,8 @@ public class OpenAni : MonoBehaviour {
 
     private void SetDir(Vector3 to)
     {
-        Vector3 pos = zhiMan.transform.localPosition;
-        // Compares against the sprite's local position, while movement tweens its parent.
+        // Movement tweens the parent, so the facing is decided against the parent's position.
+        Vector3 pos = zhiMan.transform.parent.localPosition;
         if(to.x > pos.x)
         {
             dir = DIR.右;

@@ -71,8 +71,7 @@ public class OpenAniSkillCtr : MonoBehaviour
         calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
 
         int i = 0;
-        // When the fourth skill label becomes visible the finisher starts. The check runs inside
-        // the loop, so any label after the fourth shown one triggers it again.
+        // When the fourth skill label becomes visible the finisher starts, once.
         foreach (var item in OpenAni.instance.skillLabelShow)
         {
             if(item.activeSelf){
@@ -81,6 +80,7 @@ public class OpenAniSkillCtr : MonoBehaviour
             if (i == 4)
             {
                 OnSkillUse(1);
+                break;
             }
         }
         

@@ -74,7 +74,7 @@ public class RandomEvent : MonoBehaviour
 				// Only events whose required mountain has been passed are active.
 				if (item.openState)
 				{
-					if (item.eventType == "son")
+					if (key == "son")
 					{
 						sonEventList.Add(item);
 					}

@@ -121,6 +121,9 @@ public class RandomReward : MonoBehaviour
 				cbReward.GetComponent<TweenPosition>().enabled = true;
 				cbReward.GetComponent<TweenAlpha>().PlayReverse();
 				StartCoroutine(AutoRemove());
+				// The reward is taken: further taps on the floating button grant nothing.
+				cbEventInfo = null;
+				cbEventInfoID = 0;
 			}
 		};
 		sonReward.eClick += delegate
@@ -221,14 +224,14 @@ public class RandomReward : MonoBehaviour
 
 	private void RandomEventPool()
 	{
-		// Random.Range with int arguments excludes the maximum, and the >= comparison below shifts
-		// the selection. When the roll falls in the last 250, no event fires.
+		// Random.Range with int arguments excludes the maximum, so each event takes exactly its
+		// weight of rolls. When the roll falls in the last 250, no event fires.
 		int num = Random.Range(0, totalweight);
 		int num2 = 0;
 		foreach (RandomEventInfo item in RandomEvent.currREI)
 		{
 			num2 += item.weight;
-			if (num2 >= num)
+			if (num2 > num)
 			{
 				if (cbReward.gameObject.activeSelf)
 				{
@@ -366,8 +369,8 @@ public class RandomReward : MonoBehaviour
 			}
 		}
 		// count 1000 refreshes one cooling skill, 1001 refreshes two, and any other value
-		// refreshes all of them. The max argument of Random.Range is exclusive, so the last skill
-		// in the list is never picked in the random branches.
+		// refreshes all of them. The max argument of Random.Range is exclusive, so the list's count
+		// lets every skill be picked.
 		if (rei.count == 1000)
 		{
 			if (list.Count < 1)
@@ -379,7 +382,7 @@ public class RandomReward : MonoBehaviour
 				list[0].ClearMask();
 				return;
 			}
-			int index = Random.Range(0, list.Count - 1);
+			int index = Random.Range(0, list.Count);
 			list[index].ClearMask();
 		}
 		else if (rei.count == 1001)
@@ -397,10 +400,10 @@ public class RandomReward : MonoBehaviour
 			{
 				list2.Add(i);
 			}
-			int index2 = Random.Range(0, list2.Count - 1);
+			int index2 = Random.Range(0, list2.Count);
 			int index3 = list2[index2];
 			list2.Remove(list2[index2]);
-			int index4 = Random.Range(0, list2.Count - 1);
+			int index4 = Random.Range(0, list2.Count);
 			int index5 = list2[index4];
 			list[index3].ClearMask();
 			list[index5].ClearMask();

@@ -151,13 +151,12 @@ public class SoundPlay : MonoBehaviour
 		Stop ();
 
 		if (!Mountain.instance.info.passed) {
-			// Level 5 uses movemoutain[0]; levels past 70 keep what plays.
+			// Level 5 uses movemoutain[0]; levels past 70 have no track of their own.
 			int type = Mountain.instance.info.level / 5;
 		
-			if (type > 14) {
-				return;
+			if (type <= 14) {
+				Play (instance.movemoutain [type - 1], true, false);
 			}
-			Play (instance.movemoutain [type - 1], true, false);
 		} else {
 			Stop ();
 			instance.DelayMoveMountain ();

@@ -127,12 +127,10 @@ public class StoreUI : MonoBehaviour
             NewBie.Redraw();
         }
 
-        // The share arrow shows once, only before the first share, and the tutorial is marked
-        // finished at the same time.
+        // The share arrow shows until the first share, which marks the tutorial finished.
         if (Factory.ShareCount == 0 && NewBie.step == NewBieStep.CLICK_SHAREWX)
         {
             instance.arrawShare.SetActive(true);
-            NewBie.step = NewBieStep.END;
         }
         else
         {

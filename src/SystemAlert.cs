@@ -45,9 +45,8 @@ public class SystemAlert : MonoBehaviour {
             if (testTimes == 6)
             {
                 desc.text = descContent[3];
-                // Coin is added to as ulong, so this subtraction would wrap if the balance were
-                // below 40.
-                Factory.Coin -= 40;
+                // Coin is a ulong, so a balance below 40 is taken down to 0 rather than wrapped.
+                Factory.Coin -= Math.Min(Factory.Coin, 40);
                 CoinAni();
                 Coin.transform.FindChild("Label").GetComponent<UILabel>().text = "-40";
                 testbtn.gameObject.SetActive(false);

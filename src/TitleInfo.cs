@@ -52,8 +52,8 @@ public class TitleInfo : MonoBehaviour {
 
     /// <summary>
     /// Piecewise linear map from speed to a percentage. Each band starts where the previous one
-    /// ends: 1,000,000 gives 20 and 10,000,000 gives 30. Speeds of 10^12 or more fall through and
-    /// return 0.
+    /// ends: 1,000,000 gives 20 and 10,000,000 gives 30. Speeds of 10^12 or more give 99, where the
+    /// last band ends.
     /// </summary>
     int CalcWinner2(double speed)
     {
@@ -90,6 +90,10 @@ public class TitleInfo : MonoBehaviour {
         else if (speed < 1000L * 1000 * 1000 * 1000)
         {
             w = 95 + (speed - 100L * 1000 * 1000 * 1000) / 225000000000.0;
+        }
+        else
+        {
+            w = 99;
         }
 
         return (int)w;

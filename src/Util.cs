@@ -5,7 +5,7 @@ public class Util {
 
     /// <summary>
     /// Renders only the "ui" layer through a copy of the camera tagged Player into a new texture;
-    /// the temporary camera is destroyed, but the RenderTexture is kept.
+    /// the temporary camera and its RenderTexture are destroyed once read.
     /// </summary>
     public static Texture ScreenShot()
     {
@@ -26,6 +26,8 @@ public class Util {
         png.ReadPixels(new Rect(0, 0, rt.width, screenHeight), 0, 0);
         png.Apply();
         RenderTexture.active = null;
+        camera.targetTexture = null;
+        GameObject.Destroy(rt);
         GameObject.Destroy(go);
 
         return png;

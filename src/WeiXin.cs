@@ -66,10 +66,12 @@ public class WeiXin : MonoBehaviour {
                 if (DateTime.Now.Subtract(dt).TotalSeconds >= DELTA_TIME)
                 {//分享后的操作
 
-                    // The first share ever adds 5000 to the history count instead of coins and
-                    // hides the tutorial arrow.
+                    // The first share ever adds 5000 to the history count instead of coins,
+                    // hides the tutorial arrow and ends the share step.
                     if (Factory.ShareCount == 0)
                     {
+                        if (NewBie.step == NewBieStep.CLICK_SHAREWX)
+                            NewBie.step = NewBieStep.END;
                         Factory.ShareCount++;
                         Factory.HistoryCount += 5000;
                         dt = DateTime.Now;

@@ -258,7 +258,7 @@ public class mEaster : MonoBehaviour {
             yield return null;
         }
         tr.enabled = false;
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = new Quaternion(0, 0, 0, 1);
         visiual = false;
         star.SetActive(true);
         star.GetComponent<TweenScale>().enabled = true;

@@ -124,11 +124,11 @@ public class mEaterRD : MonoBehaviour {
             {
                 ints.Add(i);
             }
-            // The int Random.Range upper bound is exclusive, e.g. with 3 skills v1 is 0 or 1.
-            int v1 = Random.Range(0, ints.Count-1);
+            // The int Random.Range upper bound is exclusive, e.g. with 3 skills v1 is 0, 1 or 2.
+            int v1 = Random.Range(0, ints.Count);
             int value1 = ints[v1];
             ints.Remove(ints[v1]);
-            int v2 = Random.Range(0, ints.Count-1);
+            int v2 = Random.Range(0, ints.Count);
             int value2 = ints[v2];
             ms[value1].ClearMask(); 
             ms[value2].ClearMask();
