@@ -45,8 +45,9 @@ public class SystemAlert : MonoBehaviour {
             if (testTimes == 6)
             {
                 desc.text = descContent[3];
-                // Coin is a ulong, so a balance below 40 is taken down to 0 rather than wrapped.
-                Factory.Coin -= Math.Min(Factory.Coin, 40);
+                // The balance (TotalCoin, Coin less what was spent) is unsigned, so a balance below
+                // 40 is taken down to 0 rather than wrapped.
+                Factory.Coin -= Math.Min(Factory.TotalCoin, 40);
                 CoinAni();
                 Coin.transform.FindChild("Label").GetComponent<UILabel>().text = "-40";
                 testbtn.gameObject.SetActive(false);

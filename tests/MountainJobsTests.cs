@@ -105,6 +105,8 @@ public class MountainJobsTests
         Assert.EndsWith("damage/Label: -20", s[1]);
         Assert.Contains("UI/title/speed: 301.0/秒", s[2]);
         Assert.Contains("UI/title/speed: 602.0/秒", s[3]);
+        // The speed-up banks what accrued at 301 first: only the last fraction of a second counts at 602.
+        Assert.InRange(Total(s[3]) - Total(s[2]), 0, 250);
         Assert.Matches(Sk + "1001/time: 09:5[0-9]", s[4]);
         Assert.Matches(Sk + "1003/time: 59:5[0-9]", s[4]);
         Assert.Matches(Sk + "1004/time: 09:5[0-9]:[0-5][0-9]", s[4]);
@@ -118,6 +120,30 @@ public class MountainJobsTests
         Assert.Contains(Sk + "1001/mask", s[8]);
         Assert.Contains("UI/MessageBox/clueLabel: 金币不够！", s[9]);
         Assert.Equal("400", Pref(data, "coin"));
+
+        // The auto attack started after the first tap leaves one clear timer running: level 3 falls in about 5 s.
+        data = Save("112000", 2, true);
+        Screens(data, "wait 2.5", "tap mountainBtn", "tap mountain", "tap skill1000", "wait 6", "quit");
+        Assert.InRange(int.Parse(Pref(data, "mountain_3_best_cost")), 4, 6);
+
+        // A saved cooldown end a day or more away is cleared once: the star plays and goes.
+        s = Screens(Save("10000", 2, true, "s mSkill_1000_dateTimeCosted " + DateTime.Now.AddDays(2).ToString("s")),
+            "wait 2.5", "tap mountainBtn", "wait 0.1", "look skill1000", "wait 3", "look skill1000");
+        Assert.Contains(Sk + "1000/star: [star]", s[0]);
+        Assert.DoesNotContain("star", s[1]);
+
+        // A cooldown saved under one locale is read back under another.
+        data = Save("10000", 2, true);
+        try
+        {
+            Locale = "de_DE.UTF-8";
+            Screens(data, "wait 2.5", "tap mountainBtn", "tap skill1000", "wait 0.5", "quit");
+        }
+        finally
+        {
+            Locale = null;
+        }
+        Assert.Matches(Sk + "1000/time: 09:5[0-9]", Screens(data, "wait 2.5", "tap mountainBtn", "wait 0.5", "look skill1000")[0]);
     }
 
     [Fact]
@@ -165,13 +191,14 @@ public class MountainJobsTests
     public void Job11_TheRewardButtonEvery180Seconds_TheCatchableBonusAfter600Taps()
     {
         var s = Screens(Save("10000", 6, true, "i RandomReward_Clicktimes 599"), "wait 2.5", "tap mountainBtn",
-            Rep(8, "wait 180\nlook cbReward\ntap cbReward\nwait 0.1\nlook cbReward"), "tap gameBtn", "look level1", "tap mountainBtn",
+            Rep(8, "wait 180\nlook cbReward\ntap cbReward\ntap cbReward\nwait 0.1\nlook cbReward"), "tap gameBtn", "look level1", "tap mountainBtn",
             "tap skill1000", "tap mountain", "wait 0.1", "look mountainUI", Rep(9, "tap sonReward"), "look MessageBox", "tap sonReward",
             "wait 0.1", "look MessageBox", "look skills");
         Assert.Contains(Mt + "cbReward: [70000]", s[0]);
         Assert.Contains(Mt + "cbReward/Label: X10", s[1]);
         Assert.Contains(Mt + "cbReward: [20100]", s[12]);
         Assert.Contains(Mt + "cbReward/Label: X5", s[13]);
+        // A second tap on the floating button grants nothing more.
         Assert.Contains("/game/level1/totalLabel: 草丛X20", s[16]);
         Assert.Contains(Mt + "sonReward: [20610]", s[17]);
         Assert.Contains(Sk + "1000/mask", s[17]);

@@ -20,6 +20,9 @@ public static class Play
     // A base URL that every web request of the game goes to instead (the engine's WWW_REDIRECT), or null.
     public static string WwwRedirect;
 
+    // The device's locale (LC_ALL) for the next runs, or null for the machine's.
+    public static string Locale;
+
     public static string NewData()
     {
         return Directory.CreateTempSubdirectory("play").FullName;
@@ -59,6 +62,10 @@ public static class Play
         };
         psi.Environment["PERSISTENT_DATA_PATH"] = dataPath;
         psi.Environment["RANDOM_SEED"] = "1";
+        // A time zone east of UTC, as the players' phones: local and UTC times differ.
+        psi.Environment["TZ"] = "Asia/Shanghai";
+        if (Locale != null)
+            psi.Environment["LC_ALL"] = Locale;
         if (WwwRedirect != null)
             psi.Environment["WWW_REDIRECT"] = WwwRedirect;
         using var p = Process.Start(psi);

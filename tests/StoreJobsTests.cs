@@ -196,6 +196,12 @@ public class StoreJobsTests
         Assert.DoesNotContain("testbtn", s[11]);
         Assert.Contains("error: no active systemAlert", s[12]);
         Assert.Equal((160 + sum - 40).ToString(), Pref(data, "coin"));
+        // A balance under 40 at the sixth tap (spent on the level-limit box) is fined down to 0, not wrapped.
+        data = Set(PastOpening(), Enumerable.Range(1, 16).Select(i => "i mountain_" + i + "_passed 1").Append("s coin 104").ToArray());
+        Screens(data, "wait 2.5", "tap mountainBtn", "tap grid/small#16", "tap baiji", Rep(5, "tap testbtn\ntap falseBaiji"), "tap gameBtn",
+            "tap level5/addBtn", "tap LevelLimitBox/buyBtn", "tap buyBtn", "tap MessageBox/closeBtn", "tap mountainBtn", "tap testbtn", "quit");
+        Assert.Equal("300", Pref(data, "history_coin_cost"));
+        Assert.Equal("300", Pref(data, "coin"));
     }
 
     [Fact]
