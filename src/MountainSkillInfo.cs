@@ -237,8 +237,9 @@ public class MountainSkillInfo : MonoBehaviour
                 return level;
 
             case SKILL_TYPE.幸运之吻:
-                // Above level 10 the value restarts from zero at 0.3 per level, so level 11 gives
-                // 0.3 while level 10 gives 0.5.
+                // Up to level 10 this is the crit chance (0.5 at level 10). Above it the value is
+                // a crit damage bonus, 0.3 per level from level 11, while MountainCtr.doubleAtk
+                // keeps the chance at 0.5.
                 if (level > 10)
                 {
                     return (level - 10) * 0.3f;
