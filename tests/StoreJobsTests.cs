@@ -196,7 +196,8 @@ public class StoreJobsTests
         Assert.DoesNotContain("testbtn", s[11]);
         Assert.Contains("error: no active systemAlert", s[12]);
         Assert.Equal((160 + sum - 40).ToString(), Pref(data, "coin"));
-        // A balance under 40 at the sixth tap (spent on the level-limit box) is fined down to 0, not wrapped.
+        // A balance under 40 at the sixth tap (104 + 160 + the grants, less 300 for the level-limit box) is fined
+        // down to 0, not wrapped.
         data = Set(PastOpening(), Enumerable.Range(1, 16).Select(i => "i mountain_" + i + "_passed 1").Append("s coin 104").ToArray());
         Screens(data, "wait 2.5", "tap mountainBtn", "tap grid/small#16", "tap baiji", Rep(5, "tap testbtn\ntap falseBaiji"), "tap gameBtn",
             "tap level5/addBtn", "tap LevelLimitBox/buyBtn", "tap buyBtn", "tap MessageBox/closeBtn", "tap mountainBtn", "tap testbtn", "quit");
