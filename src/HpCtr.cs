@@ -35,11 +35,11 @@ public class HpCtr : MonoBehaviour {
 
 	private IEnumerator Ani()
 	{
-		Vector3 p1 = transform.localPosition;
-		Vector3 p2 = new Vector3(p1.x, p1.y + len, p1.z);
+		Vector3 start = transform.localPosition;
+		Vector3 end = new Vector3(start.x, start.y + len, start.z);
 		TweenPosition tp = GetComponent<TweenPosition>();
-		tp.from = p1;
-		tp.to = p2;
+		tp.from = start;
+		tp.to = end;
 		tp.PlayForward();
 
 		TweenAlpha ta = GetComponent<TweenAlpha>();
@@ -68,13 +68,13 @@ public class HpCtr : MonoBehaviour {
 	{
 		if(Operate.State != Operate.STATE.游戏)
 			return;
-		GameObject goGo = Util.InstantiateLayer(Resources.Load("Hp", typeof(GameObject))as GameObject,root);
-		goGo.GetComponent<HpCtr>().Hp = hp;
+		GameObject popup = Util.InstantiateLayer(Resources.Load("Hp", typeof(GameObject))as GameObject,root);
+		popup.GetComponent<HpCtr>().Hp = hp;
 		// A mirrored root would flip the text as well; the -1 x scale cancels that out so the
 		// digits read normally.
 		if(root.localScale.x == -1.0f)
 		{
-			goGo.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
+			popup.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
 		}
 	}
 
@@ -82,11 +82,11 @@ public class HpCtr : MonoBehaviour {
 	{
 		if(Operate.State != Operate.STATE.移山)
 			return;
-		GameObject goGo = Util.InstantiateLayer(Resources.Load("Hp", typeof(GameObject))as GameObject,root);
-		goGo.GetComponent<HpCtr>().Hp = hp;
+		GameObject popup = Util.InstantiateLayer(Resources.Load("Hp", typeof(GameObject))as GameObject,root);
+		popup.GetComponent<HpCtr>().Hp = hp;
 		if(root.localScale.x == -1.0f)
 		{
-			goGo.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
+			popup.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
 		}
 	}
 

@@ -8,17 +8,17 @@ using System.Collections.Generic;
 /// </summary>
 public class HpPool
 {
-    private static Queue<GameObject> list = new Queue<GameObject>();
-    private static Queue<GameObject> listBao = new Queue<GameObject>();
+    private static Queue<GameObject> pool = new Queue<GameObject>();
+    private static Queue<GameObject> poolBao = new Queue<GameObject>();
     public static int Count = 0;
 
     public static void Init(Transform root)
     {
         for (int i = 0; i < 60; i++)
         {
-            list.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcostN, root));
+            pool.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcostN, root));
         }
-        foreach (GameObject one in list)
+        foreach (GameObject one in pool)
         {
             one.name = "HPunuse";
             one.SetActive(false);
@@ -30,24 +30,24 @@ public class HpPool
         // When the queue is empty a new instance is made on demand, so Pop never fails but the
         // pool can grow past 60.
         Count++;
-        if (list.Count == 0)
+        if (pool.Count == 0)
         {
-            list.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcostN, root));
+            pool.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcostN, root));
         }
-        GameObject go = list.Dequeue();
+        GameObject go = pool.Dequeue();
         go.name = "HPshow";
         return go;
     }
     public static GameObject PopBao(Transform root)
     {
         Count++;
-        if (listBao.Count == 0)
+        if (poolBao.Count == 0)
         {
             // Crit pop-ups come from the showHPcost prefab and keep a queue of their own, so
             // PopBao never returns a showHPcostN instance.
-            listBao.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcost, root));
+            poolBao.Enqueue(Util.InstantiateLayer(MountainCtr.instance.showHPcost, root));
         }
-        GameObject go = listBao.Dequeue();
+        GameObject go = poolBao.Dequeue();
         go.name = "HPBaoshow";
         return go;
     }
@@ -58,7 +58,7 @@ public class HpPool
         Count--;
         // Returned objects go back to the queue of their prefab, deactivated and renamed so a
         // later Pop sees them as unused.
-        Queue<GameObject> queue = hp.name == "HPBaoshow" ? listBao : list;
+        Queue<GameObject> queue = hp.name == "HPBaoshow" ? poolBao : pool;
         hp.SetActive(false);
         hp.name = "HPunuse";
         queue.Enqueue(hp);

@@ -162,37 +162,37 @@ public class OpenAni : MonoBehaviour {
         PlayShock(bg.GetComponent<TweenPosition>());
 
         //掉血
-        GameObject hpTemp;
+        GameObject popup;
         // With baoji at 30, a roll of 0..30 (31 of 100 values) gives the critical popup; raising
         // baoji to 50 raises that share.
         if (UnityEngine.Random.Range(0, 100) > baoji)
         {
-            hpTemp = Util.InstantiateLayer(hpPerfab, hpRoot);
+            popup = Util.InstantiateLayer(hpPerfab, hpRoot);
         }
         else
         {
-            hpTemp = Util.InstantiateLayer(BaojiPerfab, hpRoot);
+            popup = Util.InstantiateLayer(BaojiPerfab, hpRoot);
         }
 
-        long temp = 0;
+        long damage = 0;
         if (clickManTimes < 5)
         {
             // int overload: the upper bound 1000000000 is exclusive.
-            temp = UnityEngine.Random.Range(10000000, 1000000000);
+            damage = UnityEngine.Random.Range(10000000, 1000000000);
         }
         else
         {
             // Float overload, because the range exceeds int; the result loses precision, so shown
             // damage is not exact to the unit.
-            temp = (long)UnityEngine.Random.Range(1000000000, (float)long.Parse("99999999999"));
+            damage = (long)UnityEngine.Random.Range(1000000000, (float)long.Parse("99999999999"));
         }
         
 
-        hpTemp.GetComponentInChildren<UILabel>().text = string.Format("-{0}", Util.changeNumber(temp));
-        if (hpTemp != null)
+        popup.GetComponentInChildren<UILabel>().text = string.Format("-{0}", Util.changeNumber(damage));
+        if (popup != null)
         {
-            hpTemp.SetActive(true);
-            hpTemp.GetComponent<DamegeCtr>().Begin();
+            popup.SetActive(true);
+            popup.GetComponent<DamegeCtr>().Begin();
         }
         // Each hit takes costValue off a 0..1 bar; at 0.00035 that is about 2858 taps, and after
         // the skill multiplies it by 20, 0.007 per hit, about 143 hits.
@@ -388,9 +388,9 @@ public class OpenAni : MonoBehaviour {
 
     private void ReSetHProot()
     {
-        foreach (Transform go in hpRoot)
+        foreach (Transform child in hpRoot)
         {
-            Destroy(go.gameObject);
+            Destroy(child.gameObject);
         }
     }
 

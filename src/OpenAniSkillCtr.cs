@@ -16,7 +16,7 @@ public class OpenAniSkillCtr : MonoBehaviour
 
     private int level;
     private float lastCheckTime;
-    private TimeSpan temp;
+    private TimeSpan remaining;
     private MountainSkillInfo info;
 
     public DateTime dateTimeCost;
@@ -66,18 +66,18 @@ public class OpenAniSkillCtr : MonoBehaviour
         onUse = true;
         dateTimeCost = DateTime.Now.AddMinutes(timeCost);
 
-        temp = dateTimeCost - DateTime.Now;
+        remaining = dateTimeCost - DateTime.Now;
         // Whole seconds left; days are dropped, which is fine for a 60-minute cooldown.
-        calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+        calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
 
-        int i = 0;
+        int shown = 0;
         // When the fourth skill label becomes visible the finisher starts, once.
-        foreach (var item in OpenAni.instance.skillLabelShow)
+        foreach (var label in OpenAni.instance.skillLabelShow)
         {
-            if(item.activeSelf){
-                i++;
+            if(label.activeSelf){
+                shown++;
             }
-            if (i == 4)
+            if (shown == 4)
             {
                 OnSkillUse(1);
                 break;
@@ -94,8 +94,8 @@ public class OpenAniSkillCtr : MonoBehaviour
 
         // dateTimeCost is still its default here, so the difference is negative and calculateTime
         // stays at or below 0; Update then skips the countdown.
-        temp = dateTimeCost - DateTime.Now;
-        calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+        remaining = dateTimeCost - DateTime.Now;
+        calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
 
         time.gameObject.SetActive(false);
     }
@@ -161,19 +161,19 @@ public class OpenAniSkillCtr : MonoBehaviour
         {
             time.gameObject.SetActive(true);
 
-            temp = dateTimeCost - DateTime.Now;
-            calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+            remaining = dateTimeCost - DateTime.Now;
+            calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
             // Fraction of cooldown elapsed: 0 at use, 1 when done; the mask fill shrinks from full
             // to empty.
-            float pro = ((float)timeCost * 60 - (float)calculateTime) / (timeCost * 60);
-            if (pro >= 1)
+            float progress = ((float)timeCost * 60 - calculateTime) / (timeCost * 60);
+            if (progress >= 1)
             {
                 time.gameObject.SetActive(false);
                 mask.gameObject.SetActive(false);
             }
             else
             {
-                mask.fillAmount = 1 - pro;
+                mask.fillAmount = 1 - progress;
             }
             
         }
