@@ -51,7 +51,7 @@ public class MountainCtr : MonoBehaviour
     {
         get
         {
-            return (float)Factory.Total * rate;
+            return Factory.Total * rate;
         }
     }
     private float rate = 0.001f;
@@ -163,10 +163,10 @@ public class MountainCtr : MonoBehaviour
         // Moves the hit effect to the tap point by converting the touch from screen space to this
         // object's local space.
         var touch = UICamera.currentTouch;
-        Vector3 temp = new Vector3(touch.pos.x, touch.pos.y, 0);
-        temp = UICamera.mainCamera.ScreenToWorldPoint(temp);
-        temp = transform.InverseTransformPoint(temp);
-        effect.gameObject.transform.localPosition = temp;
+        Vector3 tapPoint = new Vector3(touch.pos.x, touch.pos.y, 0);
+        tapPoint = UICamera.mainCamera.ScreenToWorldPoint(tapPoint);
+        tapPoint = transform.InverseTransformPoint(tapPoint);
+        effect.gameObject.transform.localPosition = tapPoint;
 
 		if (NewBie.step == NewBieStep.CLICK_ATTMOUNTAIN)
 		{
@@ -278,7 +278,7 @@ public class MountainCtr : MonoBehaviour
         Factory.HistoryCost += (ulong)attson;
         //for reset
         Mountain.instance.info.currCost += (long)attson;
-        achivementCost = attson / (float)Factory.Total;
+        achivementCost = attson / Factory.Total;
         if(Mountain.instance.info.currHP < 0 )
         {
             // In the timed bonus stage the win only counts if it lands before the limit. If the
@@ -611,8 +611,7 @@ public class MountainCtr : MonoBehaviour
                 isUsing = false;
             }
             timeCount += (double)deal /(Factory.mountSkills[1000].skillValue * add);
-            float time2 = deal /(Factory.mountSkills[1000].skillValue * add);
-            yield return new WaitForSeconds(time2);
+            yield return new WaitForSeconds(deal /(Factory.mountSkills[1000].skillValue * add));
             // The remaining time is refreshed only about once per simulated second of hits, so the
             // stop can come up to one interval late.
             if (timeCount >= 1)
@@ -926,7 +925,7 @@ public class MountainCtr : MonoBehaviour
             // reads X3.
             if (Mountain.instance.info.currHP >= (long)(Mountain.instance.info.maxHP * 2f / 3f))
             {
-                hplength.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 2f / 3f)) / ((float)Mountain.instance.info.maxHP / 3);
+                hplength.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 2f / 3f)) / (Mountain.instance.info.maxHP / 3);
                 hplength2.value = 1;
                 hplength3.value = 1;
                 hpLengthCount.text = "X3";
@@ -934,7 +933,7 @@ public class MountainCtr : MonoBehaviour
             else if (Mountain.instance.info.currHP < (long)(Mountain.instance.info.maxHP * 2f / 3f) && Mountain.instance.info.currHP >= (long)(Mountain.instance.info.maxHP * 1f / 3f))
             {
                 hplength.value = 0;
-                hplength2.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 1f / 3f)) / ((float)Mountain.instance.info.maxHP / 3);
+                hplength2.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 1f / 3f)) / (Mountain.instance.info.maxHP / 3);
                 hplength3.value = 1;
                 hpLengthCount.text = "X2";
             }
@@ -942,7 +941,7 @@ public class MountainCtr : MonoBehaviour
             {
                 hplength.value = 0;
                 hplength2.value = 0;
-                hplength3.value = Mountain.instance.info.currHP / ((float)Mountain.instance.info.maxHP / 3);
+                hplength3.value = Mountain.instance.info.currHP / (Mountain.instance.info.maxHP / 3);
                 hpLengthCount.text = "X1";
             }
             hpLengthCount.gameObject.SetActive(hplength3.value > 0);
@@ -1054,14 +1053,14 @@ public class MountainCtr : MonoBehaviour
     {
         if (Mountain.instance.info.currHP >= (long)(Mountain.instance.info.maxHP * 2f / 3f))
         {
-            hplength.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 2f / 3f)) / ((float)Mountain.instance.info.maxHP / 3);
+            hplength.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 2f / 3f)) / (Mountain.instance.info.maxHP / 3);
             hplength2.value = 1;
             hplength3.value = 1;
             hpLengthCount.text = "X3";
         }
         else if (Mountain.instance.info.currHP < (long)(Mountain.instance.info.maxHP * 2f / 3f) && Mountain.instance.info.currHP >= (long)(Mountain.instance.info.maxHP * 1f / 3f))
         {
-            hplength2.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 1f / 3f)) / ((float)Mountain.instance.info.maxHP / 3);
+            hplength2.value = (Mountain.instance.info.currHP - (long)(Mountain.instance.info.maxHP * 1f / 3f)) / (Mountain.instance.info.maxHP / 3);
             hplength3.value = 1;
             hplength.gameObject.SetActive(false);
             hpLengthCount.text = "X2";
@@ -1070,7 +1069,7 @@ public class MountainCtr : MonoBehaviour
         {
             hplength.gameObject.SetActive(false);
             hplength2.gameObject.SetActive(false);
-            hplength3.value = Mountain.instance.info.currHP / ((float)Mountain.instance.info.maxHP / 3);
+            hplength3.value = Mountain.instance.info.currHP / (Mountain.instance.info.maxHP / 3);
             hpLengthCount.text = "X1";
         }
     }
@@ -1150,7 +1149,7 @@ public class MountainCtr : MonoBehaviour
             SetColor(count);
             say[1].text = said[count + 1];
             StartTween(say[1].gameObject);
-            if(count == 10F)
+            if(count == 10)
             {
                 yield return new WaitForSeconds(1f);
             }
@@ -1228,9 +1227,9 @@ public class MountainCtr : MonoBehaviour
         go.GetComponent<UISprite>().MakePixelPerfect();
     }
 
-    void SetColor(int color)
+    void SetColor(int line)
     {
-        if(color == 10)
+        if(line == 10)
         {
             say[1].color = Color.white;
         }

@@ -15,7 +15,7 @@ public class MoutainSkillCtr : MonoBehaviour {
     public UISprite star;                                    //技能已充能星星图片
     private int level = 0;                                    //等级
     private float lastCheckTime = 0f;
-    private TimeSpan temp;
+    private TimeSpan remaining;
     private MountainSkillInfo info = null;
     /// <summary>
     /// Remaining cooldown in seconds; -1 means no cooldown running.
@@ -84,10 +84,10 @@ public class MoutainSkillCtr : MonoBehaviour {
                 StartCoroutine("UseTime");
             info.onUse = true;
             info.dateTimeCost = DateTime.Now.AddMinutes((int)info.timeCost);
-            temp = (info.dateTimeCost - DateTime.Now);
+            remaining = (info.dateTimeCost - DateTime.Now);
             // Days are left out, so a remaining span of a day or more wraps to a small number;
             // Update clears the mask in that case.
-            calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+            calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
 
             MountainCtr.instance.OnSkillUse(skillIdx - 1000);
 
@@ -103,8 +103,8 @@ public class MoutainSkillCtr : MonoBehaviour {
         {
             Debug.Log("Not found moutainskill " + skillIdx);
         }
-        temp = (info.dateTimeCost - DateTime.Now);
-        calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+        remaining = (info.dateTimeCost - DateTime.Now);
+        calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
         desc.GetComponentInChildren<UILabel>().text = Factory.skillitems[skillIdx].desc;
         time.gameObject.SetActive(false);
         desc.gameObject.SetActive(false);
@@ -122,12 +122,12 @@ public class MoutainSkillCtr : MonoBehaviour {
 	void Update () 
     {
         // A saved end time a day or more away is treated as expired.
-        if (temp.Days > 0) ClearMask();
+        if (remaining.Days > 0) ClearMask();
         if (calculateTime > 0)
         {
             time.gameObject.SetActive(true);
-            temp = (info.dateTimeCost - DateTime.Now);
-            calculateTime = temp.Seconds + temp.Minutes * 60 + temp.Hours * 3600;
+            remaining = (info.dateTimeCost - DateTime.Now);
+            calculateTime = remaining.Seconds + remaining.Minutes * 60 + remaining.Hours * 3600;
             // Elapsed fraction of the cooldown, e.g. a 10-minute cooldown with 150 seconds left
             // gives (600 - 150) / 600 = 0.75, mask fill 0.25.
             float value = ((info.timeCost * 60f) - calculateTime) / (info.timeCost * 60f);
@@ -166,7 +166,7 @@ public class MoutainSkillCtr : MonoBehaviour {
         calculateTime = -1;
         time.gameObject.SetActive(false);
         info.dateTimeCost = DateTime.Now;
-        temp = TimeSpan.Zero;
+        remaining = TimeSpan.Zero;
     }
 
     /// <summary>

@@ -49,16 +49,16 @@ public class RandomEvent : MonoBehaviour
 	{
 	}
 
-	private void EventDicAdd(string type, List<RandomEventInfo> temp, RandomEventInfo tempRE)
+	private void EventDicAdd(string type, List<RandomEventInfo> pool, RandomEventInfo info)
 	{
 		if (!RandomeventDic.ContainsKey(type))
 		{
-			RandomeventDic.Add(type, temp);
-			RandomeventDic[type].Add(tempRE);
+			RandomeventDic.Add(type, pool);
+			RandomeventDic[type].Add(info);
 		}
 		else
 		{
-			RandomeventDic[type].Add(tempRE);
+			RandomeventDic[type].Add(info);
 		}
 	}
 

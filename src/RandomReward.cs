@@ -57,12 +57,12 @@ public class RandomReward : MonoBehaviour
 	{
 		get
 		{
-			int num = 0;
+			int sum = 0;
 			foreach (RandomEventInfo item in RandomEvent.currREI)
 			{
-				num += item.weight;
+				sum += item.weight;
 			}
-			return num + NONE_EVENT;
+			return sum + NONE_EVENT;
 		}
 	}
 
@@ -226,19 +226,19 @@ public class RandomReward : MonoBehaviour
 	{
 		// Random.Range with int arguments excludes the maximum, so each event takes exactly its
 		// weight of rolls. When the roll falls in the last 250, no event fires.
-		int num = Random.Range(0, totalweight);
-		int num2 = 0;
+		int roll = Random.Range(0, totalweight);
+		int sum = 0;
 		foreach (RandomEventInfo item in RandomEvent.currREI)
 		{
-			num2 += item.weight;
-			if (num2 > num)
+			sum += item.weight;
+			if (sum > roll)
 			{
 				if (cbReward.gameObject.activeSelf)
 				{
 					Debug.Log("界面上已经存在奖励按钮" + Time.time);
 					break;
 				}
-				Debug.Log(num2 + "||" + num + "||" + totalweight + "||" + Time.time);
+				Debug.Log(sum + "||" + roll + "||" + totalweight + "||" + Time.time);
 				cbEventInfo = item;
 				cbEventInfoID = item.eventID;
 				CbBtnInfoSetting(item);
@@ -256,10 +256,10 @@ public class RandomReward : MonoBehaviour
 		}
 		cbReward.transform.FindChild("Label").gameObject.SetActive(false);
 		// Hardcodes 9 positions, so RewardBtnPos needs at least 9 entries.
-		int num = Random.Range(0, 9);
-		cbReward.transform.localPosition = RewardBtnPos[num];
-		cbReward.GetComponent<TweenPosition>().from = RewardBtnPos[num];
-		cbReward.GetComponent<TweenPosition>().to = RewardBtnPos[num] + new Vector3(0f, 100f, 0f);
+		int posIndex = Random.Range(0, 9);
+		cbReward.transform.localPosition = RewardBtnPos[posIndex];
+		cbReward.GetComponent<TweenPosition>().from = RewardBtnPos[posIndex];
+		cbReward.GetComponent<TweenPosition>().to = RewardBtnPos[posIndex] + new Vector3(0f, 100f, 0f);
 		cbReward.GetComponent<UISprite>().spriteName = rei.spriteName;
 		cbReward.GetComponent<UISprite>().MakePixelPerfect();
 	}
@@ -284,25 +284,25 @@ public class RandomReward : MonoBehaviour
 
 	private void sonRandomAnimation()
 	{
-		int num = 0;
+		int coolingCount = 0;
 		foreach (Button skillBtn in skillBtns)
 		{
 			if (skillBtn.GetComponent<MoutainSkillCtr>().isCoolDown)
 			{
-				num++;
+				coolingCount++;
 			}
 		}
 		// The bonus only spawns when at least one skill is cooling down.
-		if (num != 0)
+		if (coolingCount != 0)
 		{
 			// Son events are picked out of a fixed total of 100. Any remaining weight results in
 			// no bonus.
-			int num2 = Random.Range(0, sonweight);
-			int num3 = 0;
+			int roll = Random.Range(0, sonweight);
+			int sum = 0;
 			foreach (RandomEventInfo sonEvent in RandomEvent.sonEventList)
 			{
-				num3 += sonEvent.weight;
-				if (num3 <= num2)
+				sum += sonEvent.weight;
+				if (sum <= roll)
 				{
 					continue;
 				}
@@ -348,24 +348,24 @@ public class RandomReward : MonoBehaviour
 
 	public void SonEvent(RandomEventInfo rei)
 	{
-		int num = 0;
-		foreach (MountainSkillInfo value in Factory.mountSkills.Values)
+		int learnedCount = 0;
+		foreach (MountainSkillInfo skill in Factory.mountSkills.Values)
 		{
-			if (value.level != 0)
+			if (skill.level != 0)
 			{
-				num++;
+				learnedCount++;
 			}
 		}
-		if (num == 0)
+		if (learnedCount == 0)
 		{
 			return;
 		}
-		List<MoutainSkillCtr> list = new List<MoutainSkillCtr>();
+		List<MoutainSkillCtr> cooling = new List<MoutainSkillCtr>();
 		foreach (Button skillBtn in skillBtns)
 		{
 			if (skillBtn.GetComponent<MoutainSkillCtr>().isCoolDown)
 			{
-				list.Add(skillBtn.GetComponent<MoutainSkillCtr>());
+				cooling.Add(skillBtn.GetComponent<MoutainSkillCtr>());
 			}
 		}
 		// count 1000 refreshes one cooling skill, 1001 refreshes two, and any other value
@@ -373,48 +373,48 @@ public class RandomReward : MonoBehaviour
 		// lets every skill be picked.
 		if (rei.count == 1000)
 		{
-			if (list.Count < 1)
+			if (cooling.Count < 1)
 			{
 				return;
 			}
-			if (list.Count == 1)
+			if (cooling.Count == 1)
 			{
-				list[0].ClearMask();
+				cooling[0].ClearMask();
 				return;
 			}
-			int index = Random.Range(0, list.Count);
-			list[index].ClearMask();
+			int index = Random.Range(0, cooling.Count);
+			cooling[index].ClearMask();
 		}
 		else if (rei.count == 1001)
 		{
-			if (list.Count < 2)
+			if (cooling.Count < 2)
 			{
-				if (list.Count == 1)
+				if (cooling.Count == 1)
 				{
-					list[0].ClearMask();
+					cooling[0].ClearMask();
 				}
 				return;
 			}
-			List<int> list2 = new List<int>();
-			for (int i = 0; i < list.Count; i++)
+			List<int> indices = new List<int>();
+			for (int i = 0; i < cooling.Count; i++)
 			{
-				list2.Add(i);
+				indices.Add(i);
 			}
-			int index2 = Random.Range(0, list2.Count);
-			int index3 = list2[index2];
-			list2.Remove(list2[index2]);
-			int index4 = Random.Range(0, list2.Count);
-			int index5 = list2[index4];
-			list[index3].ClearMask();
-			list[index5].ClearMask();
+			int pick1 = Random.Range(0, indices.Count);
+			int first = indices[pick1];
+			indices.Remove(indices[pick1]);
+			int pick2 = Random.Range(0, indices.Count);
+			int second = indices[pick2];
+			cooling[first].ClearMask();
+			cooling[second].ClearMask();
 		}
 		else
 		{
-			if (list.Count < 1)
+			if (cooling.Count < 1)
 			{
 				return;
 			}
-			foreach (MoutainSkillCtr item in list)
+			foreach (MoutainSkillCtr item in cooling)
 			{
 				item.ClearMask();
 			}

@@ -50,11 +50,11 @@ public class SkillCtr : MonoBehaviour
 			{
 				if(item.costType == CostType.Son)
 				{
-					BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
+					BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 				}
 				else if(item.costType == CostType.Coin)
 				{
-					BuyDialog.ShowCoin(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
+					BuyDialog.ShowCoin(item.spriteName, item.itemName, (long)item.cost, Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 				}
 			}else
 			{
@@ -84,11 +84,11 @@ public class SkillCtr : MonoBehaviour
 		{
 			if(item.costType == CostType.Son)
 			{
-				BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
+				BuyDialog.Show(item.spriteName, item.itemName, (long)item.cost, Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 			}
 			else if(item.costType == CostType.Coin)
 			{
-				BuyDialog.ShowCoin(item.spriteName, item.itemName, (long)item.cost, (int)Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
+				BuyDialog.ShowCoin(item.spriteName, item.itemName, (long)item.cost, Factory.mountSkills[item.index].level + 1, item.desc, OnBuy);
 			}
 		}else if (item.count == Factory.mountSkills[item.index].maxLevel && isBuy == true) {
 			onlyShow = true;

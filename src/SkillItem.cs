@@ -96,40 +96,40 @@ public class SkillItem : MonoBehaviour
 	/// <param name="index">Index.</param>
 	string ChangeSkillDesc (int index)
 	{
-		string tempStr = string.Empty;
+		string description = string.Empty;
 		// Adds one to show the next level's value, or zero at max level so the current value shows
 		// instead.
-		int currentLevel = count == Factory.mountSkills [index].maxLevel ? 0 : 1;
+		int levelStep = count == Factory.mountSkills [index].maxLevel ? 0 : 1;
 		switch (index) {
 		case 1000:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc"), Factory.mountSkills [index].GetSkillValue (count + currentLevel), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc"), Factory.mountSkills [index].GetSkillValue (count + levelStep), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1001:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc2"), Factory.mountSkills [index].GetSkillValue (count + currentLevel), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc2"), Factory.mountSkills [index].GetSkillValue (count + levelStep), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1002:
 			// Level 11 or more uses the desc31 text; the value is shown times 100 as a percent.
-			if (count + currentLevel > 10)
+			if (count + levelStep > 10)
 			{
-				tempStr = string.Format (TxtReader.LocalString("skillitem_desc31"), Factory.mountSkills [index].GetSkillValue (count + currentLevel) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+				description = string.Format (TxtReader.LocalString("skillitem_desc31"), Factory.mountSkills [index].GetSkillValue (count + levelStep) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			} else {
-				tempStr = string.Format (TxtReader.LocalString("skillitem_desc32"), Factory.mountSkills [index].GetSkillValue (count + currentLevel) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+				description = string.Format (TxtReader.LocalString("skillitem_desc32"), Factory.mountSkills [index].GetSkillValue (count + levelStep) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			}
 			break;
 		case 1003:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc4"), Factory.mountSkills [index].GetSkillValue (count + currentLevel), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc4"), Factory.mountSkills [index].GetSkillValue (count + levelStep), Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1004:
 			// The cooldown drops 60 seconds per level; an unbought skill shows 600.
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc5"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost - 60 * currentLevel : 600);
+			description = string.Format (TxtReader.LocalString("skillitem_desc5"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost - 60 * levelStep : 600);
 			break;
 		case 1005:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc6"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost - 60 * currentLevel : 600);
+			description = string.Format (TxtReader.LocalString("skillitem_desc6"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost - 60 * levelStep : 600);
 			break;
 		default:
 			break;
 		}
-		return tempStr;
+		return description;
 	}
 
 	/// <summary>
@@ -137,36 +137,36 @@ public class SkillItem : MonoBehaviour
 	/// </summary>
 	public string currentDesc (int index)
 	{
-		string tempStr = string.Empty;
+		string description = string.Empty;
 		switch (index) {
 		case 1000:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1001:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc2"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc2"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1002:
 			// Above level 10 the value comes from GetSkillValue(count) instead of skillValue.
 			if (count > 10)
 			{
-				tempStr = string.Format (TxtReader.LocalString("skillitem_desc31"), Factory.mountSkills [index].GetSkillValue (count) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+				description = string.Format (TxtReader.LocalString("skillitem_desc31"), Factory.mountSkills [index].GetSkillValue (count) * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			} else {
-				tempStr = string.Format (TxtReader.LocalString("skillitem_desc32"), Factory.mountSkills [index].skillValue * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+				description = string.Format (TxtReader.LocalString("skillitem_desc32"), Factory.mountSkills [index].skillValue * 100, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			}
 			break;
 		case 1003:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc4"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
+			description = string.Format (TxtReader.LocalString("skillitem_desc4"), Factory.mountSkills [index].skillValue, Factory.mountSkills [index].duration, Factory.mountSkills [index].timeCost);
 			break;
 		case 1004:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc5"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost : 600);
+			description = string.Format (TxtReader.LocalString("skillitem_desc5"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost : 600);
 			break;
 		case 1005:
-			tempStr = string.Format (TxtReader.LocalString("skillitem_desc6"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost : 600);
+			description = string.Format (TxtReader.LocalString("skillitem_desc6"), Factory.mountSkills [index].level > 0 ? Factory.mountSkills [index].timeCost : 600);
 			break;
 		default:
 			break;
 		}
-		return tempStr;
+		return description;
 
 	}
 

@@ -109,9 +109,8 @@ public class SoundPlay : MonoBehaviour
 			instance.StopClick ();
 			// A mountain with its own click sound loads it from Resources/music.
 			if (!Mountain.instance.info.clickSound.Equals (string.Empty)) {
-				string name = Mountain.instance.info.clickSound;
-				AudioClip ap = Resources.Load ("music/" + name) as AudioClip;
-				Play (ap, false, false);
+				AudioClip clip = Resources.Load ("music/" + Mountain.instance.info.clickSound) as AudioClip;
+				Play (clip, false, false);
 			} else {
 				Play (instance.click, false, false);
 			}
@@ -152,10 +151,10 @@ public class SoundPlay : MonoBehaviour
 
 		if (!Mountain.instance.info.passed) {
 			// Level 5 uses movemoutain[0]; levels past 70 have no track of their own.
-			int type = Mountain.instance.info.level / 5;
+			int track = Mountain.instance.info.level / 5;
 		
-			if (type <= 14) {
-				Play (instance.movemoutain [type - 1], true, false);
+			if (track <= 14) {
+				Play (instance.movemoutain [track - 1], true, false);
 			}
 		} else {
 			Stop ();
@@ -185,23 +184,23 @@ public class SoundPlay : MonoBehaviour
 		} else {
 			Stop();
 			// Level 25 picks mEater[2].
-			int type = Mountain.instance.info.level / 10;
-			Play(instance.mEater[type], true, false);
+			int track = Mountain.instance.info.level / 10;
+			Play(instance.mEater[track], true, false);
 		}
 	}
 
 	private IEnumerator mEaterNormalPlay()
 	{
-		AudioClip ap;
+		AudioClip clip;
 		if (OpenAni.openAniMusic == 0) {
-			ap = Resources.Load ("music/001") as AudioClip;
+			clip = Resources.Load ("music/001") as AudioClip;
 		} else {
 			// Level 25 loads music/003.
-			int num = Mountain.instance.info.level / 10 + 1;
-			ap = Resources.Load("music/" + string.Format("00{0}", num)) as AudioClip;
+			int track = Mountain.instance.info.level / 10 + 1;
+			clip = Resources.Load("music/" + string.Format("00{0}", track)) as AudioClip;
 		}
-		if (ap != null) {
-			Play (ap, false, false);
+		if (clip != null) {
+			Play (clip, false, false);
 			// The intro clip plays for 1.5 seconds before mEater[7] starts.
 			yield return new WaitForSeconds (1.5f);
 		}

@@ -80,7 +80,7 @@ public class SoundPlayCtr : MonoBehaviour
     {
         AudioSource source = GetComponent<AudioSource>();
         // About 0.0117 per second, so 0.7 down to 0.1 takes around 51 seconds.
-        float speed = 0.7f / 60;
+        float speed = SOUND_MAX / 60;
         float vol = SOUND_MAX;
         while (vol > .1f)
         {

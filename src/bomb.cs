@@ -138,20 +138,20 @@ public class BombType
 		int wMax = 0;
 		for (int i = 0; i < bombMax && i < _weight.Length; i++)
 			wMax += _weight[i];
-		int index = Random.Range(0, wMax);
-		int ind = 0;
+		int roll = Random.Range(0, wMax);
+		int picked = 0;
 		wMax = 0;
 		for (int i = 0; i < bombMax && i < _weight.Length; i++)
 		{
 			wMax += _weight[i];
-			if (index < wMax)
+			if (roll < wMax)
 			{
-				ind = i;
+				picked = i;
 				break;
 			}
 		}
-		bt.type = ind;
-		bt.collision = _Collision[ind];
+		bt.type = picked;
+		bt.collision = _Collision[picked];
 		return bt;
 	}
 

@@ -97,8 +97,8 @@ public class mEaster : MonoBehaviour {
         if(type == AlertType.NORMAL)
         {
             // Rounds change every ten levels, e.g. level 23 gives ROUND 3.
-            int j = (Mountain.instance.info.level / 10) + 1;
-            msg = string.Format("ROUND {0}\n  READY", j);
+            int round = (Mountain.instance.info.level / 10) + 1;
+            msg = string.Format("ROUND {0}\n  READY", round);
         }else if(type == AlertType.SUCCEED){
             msg = string.Format("K.O！！");
         }
@@ -176,12 +176,12 @@ public class mEaster : MonoBehaviour {
     private IEnumerator move()
     {
         int x = Mountain.instance.info.level / 10; 
-        string[] s = new string[] { EasterSprite[x * 2], EasterSprite[x * 2 + 1] };
+        string[] frames = new string[] { EasterSprite[x * 2], EasterSprite[x * 2 + 1] };
         while (true)
         {
-            foreach (string s1 in s)
+            foreach (string frame in frames)
             {
-                sprite.spriteName = s1;
+                sprite.spriteName = frame;
                 sprite.MakePixelPerfect();
                 if (Mountain.instance.info.level == 11)
                 {
@@ -201,10 +201,10 @@ public class mEaster : MonoBehaviour {
         }
         int x = Mountain.instance.info.level / 10; 
         // KillSprite follows the same two-names-per-round layout as EasterSprite.
-        string[] s = new string[] { KillSprite[x * 2], KillSprite[x * 2 + 1] };
+        string[] frames = new string[] { KillSprite[x * 2], KillSprite[x * 2 + 1] };
         while (true)
         {
-            foreach (string s1 in s)
+            foreach (string frame in frames)
             {
                 // The attack animation ends once HP reaches zero, checked both per frame and per
                 // cycle.
@@ -212,7 +212,7 @@ public class mEaster : MonoBehaviour {
                 {
                     break;
                 }
-                sprite.spriteName = s1;
+                sprite.spriteName = frame;
                 sprite.MakePixelPerfect();
                 if (Mountain.instance.info.level == 11)
                 {
@@ -416,10 +416,10 @@ public class mEaster : MonoBehaviour {
 
     void ReSetHProot()
     {
-        Transform s = transform.parent.FindChild("HProot");
-        foreach(Transform t in s)
+        Transform hpRoot = transform.parent.FindChild("HProot");
+        foreach(Transform child in hpRoot)
         {
-            Destroy(t.gameObject);
+            Destroy(child.gameObject);
         }
     }
 

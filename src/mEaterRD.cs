@@ -9,17 +9,17 @@ public class mEaterRD : MonoBehaviour {
     public Vector3 InitialTo;
     private AnimationCurve m_Curve = new AnimationCurve();
     private AnimationCurve rd_Curve;
-    private Keyframe[] ks = new Keyframe[2];
+    private Keyframe[] keyframes = new Keyframe[2];
     float durationTime;
     /// <summary>
     /// Saves the editor tween settings so Rewardhide can restore them for the next showing.
     /// </summary>
     void Awake()
     {
-        ks[0] = new Keyframe(0f, 0f);
-        ks[1] = new Keyframe(1f, 1f);
+        keyframes[0] = new Keyframe(0f, 0f);
+        keyframes[1] = new Keyframe(1f, 1f);
         durationTime = GetComponent<TweenPosition>().duration;
-        rd_Curve = new AnimationCurve(ks);
+        rd_Curve = new AnimationCurve(keyframes);
         m_Curve = GetComponent<TweenPosition>().animationCurve;
     }
 	void Start () {
@@ -43,9 +43,9 @@ public class mEaterRD : MonoBehaviour {
                 transform.FindChild("Label").gameObject.SetActive(true);
                 // Coin reward of 1 to 9, since the upper bound of the int Random.Range is
                 // exclusive.
-                int k = Random.Range(1, 10);
-                transform.FindChild("Label").GetComponent<UILabel>().text = string.Format("X{0}", k);
-                Factory.Coin += (ulong)k;
+                int coins = Random.Range(1, 10);
+                transform.FindChild("Label").GetComponent<UILabel>().text = string.Format("X{0}", coins);
+                Factory.Coin += (ulong)coins;
             }
         };
 	}
@@ -85,16 +85,16 @@ public class mEaterRD : MonoBehaviour {
 
     void checkAllInactive()
     {
-        int length = 0;
+        int inactiveCount = 0;
         foreach (GameObject go in mEaster.instance.mEaterRd)
         {
             if (!go.activeSelf)
             {
-                length++;
+                inactiveCount++;
             }
         }
         // The count must match exactly ten pickups in mEaterRd or the reward flag never clears.
-        if (length == 10)
+        if (inactiveCount == 10)
         {
             mEaster.isOnRewardShow = false;
         }
@@ -102,36 +102,36 @@ public class mEaterRD : MonoBehaviour {
 
     private void RandomSkillClear()
     {
-        List<MoutainSkillCtr> ms = new List<MoutainSkillCtr>();
+        List<MoutainSkillCtr> cooling = new List<MoutainSkillCtr>();
         foreach (Button b in MountainCtr.instance.skill)
         {
             if (b.GetComponent<MoutainSkillCtr>().isCoolDown)
             {
-                ms.Add(b.GetComponent<MoutainSkillCtr>());
+                cooling.Add(b.GetComponent<MoutainSkillCtr>());
             }
         }
         // No cooling skill means nothing to reset; a single one is simply reset.
-        if (ms.Count < 1)
+        if (cooling.Count < 1)
             return;
-        if (ms.Count < 2)
+        if (cooling.Count < 2)
         {
-            ms[0].ClearMask();
+            cooling[0].ClearMask();
         }
         else
         {
-            List<int> ints = new List<int>();
-            for(int i = 0; i < ms.Count; i+=1)
+            List<int> indices = new List<int>();
+            for(int i = 0; i < cooling.Count; i+=1)
             {
-                ints.Add(i);
+                indices.Add(i);
             }
-            // The int Random.Range upper bound is exclusive, e.g. with 3 skills v1 is 0, 1 or 2.
-            int v1 = Random.Range(0, ints.Count);
-            int value1 = ints[v1];
-            ints.Remove(ints[v1]);
-            int v2 = Random.Range(0, ints.Count);
-            int value2 = ints[v2];
-            ms[value1].ClearMask(); 
-            ms[value2].ClearMask();
+            // The int Random.Range upper bound is exclusive, e.g. with 3 skills pick1 is 0, 1 or 2.
+            int pick1 = Random.Range(0, indices.Count);
+            int first = indices[pick1];
+            indices.Remove(indices[pick1]);
+            int pick2 = Random.Range(0, indices.Count);
+            int second = indices[pick2];
+            cooling[first].ClearMask(); 
+            cooling[second].ClearMask();
         }
     }
 
