@@ -63,19 +63,16 @@ public class AchievementCtr : MonoBehaviour
         Operate.UpdateAchiFlag();
         if (info.type == AchievementType.Item || info.type == AchievementType.MoveMoutain)
         {
-            float gold = info.gold / 100.0f;
-            Factory.chengjiuSpeedAdd += gold;
+            Factory.chengjiuSpeedAdd += info.gold / 100.0f;
             Factory.UpdateSpeed();
         }
         else if (info.type == AchievementType.Lucky)
         {
-            float gold = info.gold / 100.0f;
-            MountainCtr.achivementAddBaoji += gold;
+            MountainCtr.achivementAddBaoji += info.gold / 100.0f;
         }
         else if (info.type == AchievementType.Excavate)
         {
-            float gold = info.gold / 100.0f;
-            MountainCtr.achivementAddAtk += gold;
+            MountainCtr.achivementAddAtk += info.gold / 100.0f;
         }
         else
             Factory.Coin += (ulong)info.RealGold;
@@ -244,20 +241,20 @@ public class AchievementTypeCtr : MonoBehaviour
     void SetAchievement()
     {
         contains = Achievement.allAch.ContainsKey(type) ? Achievement.allAch[type] : new List<AchievementInfo>();
-        UISprite height = achiRoot.GetComponent<UISprite>();
-        float ratio = height.width / 640.0f;
-        height.height = (int)(((contains.Count + 1) / 2 * 90 + 40) * ratio);
+        UISprite rootSprite = achiRoot.GetComponent<UISprite>();
+        float ratio = rootSprite.width / 640.0f;
+        rootSprite.height = (int)(((contains.Count + 1) / 2 * 90 + 40) * ratio);
 
         for (int i = 0; i < contains.Count; i++)
         {
             float x =  ratio * (15 + i % 2 * 310);
             float y = ratio * (- i / 2 * 90 - 20);
-            GameObject GO = Util.InstantiateLayer(Achievement.GetAchievementPrefab(), achiRoot.transform);
-            GO.GetComponent<UIDragScrollView>().scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-            AchievementCtr ctr = GO.GetComponent<AchievementCtr>();
+            GameObject cell = Util.InstantiateLayer(Achievement.GetAchievementPrefab(), achiRoot.transform);
+            cell.GetComponent<UIDragScrollView>().scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+            AchievementCtr ctr = cell.GetComponent<AchievementCtr>();
             ctr.SetAchievement(contains[i]);
-            GO.transform.localPosition = new Vector3(x, y, 1);
-            GO.transform.localScale = new Vector3(ratio, ratio, 1);
+            cell.transform.localPosition = new Vector3(x, y, 1);
+            cell.transform.localScale = new Vector3(ratio, ratio, 1);
             ctr.Redraw();
         }
     }

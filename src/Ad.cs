@@ -31,10 +31,10 @@ public class Ad : MonoBehaviour
 	void Awake()
 	{
 		activityAd = false;
-		bool flag = false;
+		bool showMoreGame = false;
 		dianxinWord.GetComponent<Button>().eClick += delegate(GameObject target) { ShowMoreGame(); };
-		flag = flag || (ExternConfig.GetValue("showMoreGame", 0) != 0);
-        dianxinWord.gameObject.SetActive(flag);
+		showMoreGame = showMoreGame || (ExternConfig.GetValue("showMoreGame", 0) != 0);
+        dianxinWord.gameObject.SetActive(showMoreGame);
 	}
 
     private IEnumerator DownAd(string url, UITexture texture)
@@ -62,7 +62,7 @@ public class Ad : MonoBehaviour
 	{
 		JsonReader jsonReader = new JsonReader(content.Trim());
 		JsonData jsonData = JsonMapper.ToObject(jsonReader);
-		IDictionary dictionary = (IDictionary)jsonData;
+		IDictionary dictionary = jsonData;
 		if (dictionary.Contains("activity_ad"))
 		{
 			this.activityAd = (dictionary["activity_ad"].ToString() != "0");

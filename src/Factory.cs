@@ -191,14 +191,14 @@ public class Factory : MonoBehaviour
     {
         get
         {
-            ulong Manual = ManualCount + HistoryCount + (ulong)((Time.time - time) * PreSpeed) - HistoryCost - EatCost;
+            ulong total = ManualCount + HistoryCount + (ulong)((Time.time - time) * PreSpeed) - HistoryCost - EatCost;
             // Every read also updates the peak count, may show the one-time tip, and runs the
             // achievement check. AutoDelete reads this twice every half second.
-            if (Stat.maxPeople < (long)Manual)
+            if (Stat.maxPeople < (long)total)
             {
-                Stat.maxPeople = (long)Manual;
+                Stat.maxPeople = (long)total;
             }
-            if (Manual > 5000 && Stat.clickTimes > 100 && !Over5000)
+            if (total > 5000 && Stat.clickTimes > 100 && !Over5000)
             {
                 Over5000 = true;
                 NewBie.step_notify = NewBieStep.CLICK_STORE4;
@@ -206,7 +206,7 @@ public class Factory : MonoBehaviour
                 NewBie.Redraw();
             }
             CheckAchievement();
-            return Manual;
+            return total;
         }
     }
     /// <summary>
@@ -216,9 +216,7 @@ public class Factory : MonoBehaviour
     {
         get
         {
-            ulong num = Coin - HistoryCoinCost;
-          
-            return num;
+            return Coin - HistoryCoinCost;
         }
     }
 
@@ -340,13 +338,13 @@ public class Factory : MonoBehaviour
         {
             skill.Save();
         }
-        foreach (MountainInfo mt in mountains.Values)
+        foreach (MountainInfo mountain in mountains.Values)
         {
-            mt.Save();
+            mountain.Save();
         }
-        foreach (MountainSkillInfo ssk in mountSkills.Values)
+        foreach (MountainSkillInfo mountSkill in mountSkills.Values)
         {
-            ssk.Save();
+            mountSkill.Save();
         }
         PlayerPrefs.Save();
     }
@@ -403,17 +401,16 @@ public class Factory : MonoBehaviour
             }
             else
             {
-                // This local shadows the static `time` field; the accrual clock is not touched.
-                float time = (float)(1 / CurrSpeed);
-                if (time < 0.2f)
+                float interval = (float)(1 / CurrSpeed);
+                if (interval < 0.2f)
                 {
-                    time = 0.2f;
+                    interval = 0.2f;
                 }
-                if (FrameControl.IsLow && time < 0.8f)
+                if (FrameControl.IsLow && interval < 0.8f)
                 {
-                    time = 0.8f;
+                    interval = 0.8f;
                 }
-                yield return new WaitForSeconds(time);
+                yield return new WaitForSeconds(interval);
                 game.New();
             }
         }
@@ -427,13 +424,13 @@ public class Factory : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.5f);
-            if (PersonPool.Count > (int)Mathf.Min(MaxVisual, (float)Total))
+            if (PersonPool.Count > (int)Mathf.Min(MaxVisual, Total))
             {
-                int age = PersonPool.Count - (int)Mathf.Min(MaxVisual, (float)Total);
-                while (age > 0)
+                int excess = PersonPool.Count - (int)Mathf.Min(MaxVisual, Total);
+                while (excess > 0)
                 {
                     GameUI.instance.Delete();
-                    --age;
+                    --excess;
                 }
             }
         }
@@ -575,8 +572,8 @@ public class Factory : MonoBehaviour
         IDictionary jObjData = (IDictionary)jObject;
         foreach (int id in achievement.Keys)
         {
-            JsonData jTmp2 = new JsonData(achievement[id]);
-            jObjData.Add(id.ToString(), jTmp2);
+            JsonData status = new JsonData(achievement[id]);
+            jObjData.Add(id.ToString(), status);
         }
         return jObject.ToJson();
     }
@@ -612,9 +609,9 @@ public class Factory : MonoBehaviour
     {
         // Counts statuses above 0 and also stores the result in achieveCount.
         achieveCount = 0;
-        foreach (int ach in achievement.Keys)
+        foreach (int id in achievement.Keys)
         {
-            if (achievement[ach] > 0)
+            if (achievement[id] > 0)
             {
                 ++achieveCount;
             }
@@ -661,47 +658,47 @@ public class Factory : MonoBehaviour
         {
             foreach (AchievementInfo ach in list)
             {
-                bool check = false;
+                bool reached = false;
                 switch (ach.type)
                 {
                     case AchievementType.Product:
                         // Skipped during a mountain speed-up, so boosted speed never counts.
                         // Reading CurrSpeed here can trigger its one-time tips.
-                        if (MountainCtr.speedUpCount <= 0) check = CurrSpeed >= ach.value;
+                        if (MountainCtr.speedUpCount <= 0) reached = CurrSpeed >= ach.value;
                         break;
                     case AchievementType.Son:
-                        check = HistoryCount >= ach.value;
+                        reached = HistoryCount >= ach.value;
                         break;
                     case AchievementType.HitCount:
-                        check = Stat.clickTimes >= ach.value;
+                        reached = Stat.clickTimes >= ach.value;
                         break;
                     case AchievementType.Building:
-                        check = IsOpen((int)ach.value);
+                        reached = IsOpen((int)ach.value);
                         break;
                     case AchievementType.Item:
-                        check = IsLevelItem100Exist((int)ach.value);
+                        reached = IsLevelItem100Exist((int)ach.value);
                         break;
                     case AchievementType.Kill:
-                        check = Stat.GetFuckCount() >= ach.value;
+                        reached = Stat.GetFuckCount() >= ach.value;
                         break;
                     case AchievementType.MoveMoutain:
-                        check = mountains[(int)ach.value].passed;
+                        reached = mountains[(int)ach.value].passed;
                         break;
                     case AchievementType.OneFinger:
-                        check = MountainCtr.achivementclickTimes >= ach.value;
+                        reached = MountainCtr.achivementclickTimes >= ach.value;
                         break;
                     case AchievementType.Lucky:
-                        check = MountainCtr.achivementbaojiTimes >= ach.value;
+                        reached = MountainCtr.achivementbaojiTimes >= ach.value;
                         break;
                     case AchievementType.SpeedSKing:
-                        check = GameUI.instance.clickHouseTimes >= ach.value;
+                        reached = GameUI.instance.clickHouseTimes >= ach.value;
                         break;
                     case AchievementType.Excavate:
-                        check = mountSkills[1001].level >= ach.value;
+                        reached = mountSkills[1001].level >= ach.value;
                         break;
                     default: break;
                 }
-                if (check)
+                if (reached)
                 {
                     if (!achievement.ContainsKey(ach.id))
                     {

@@ -135,30 +135,30 @@ public class GameUI : MonoBehaviour
     public void Redraw()
     {
         UISprite bkgSprite = house.GetComponent<UISprite>();
-        long manualSpend = Factory.ManualSpeed;
-        if (manualSpend == 1)
+        long manualSpeed = Factory.ManualSpeed;
+        if (manualSpeed == 1)
         {
             bkgSprite.spriteName = "10000";
         }
-        else if (manualSpend == 20)
+        else if (manualSpeed == 20)
         {
             bkgSprite.spriteName = "10010";
         }
-        else if (manualSpend == 400)
+        else if (manualSpeed == 400)
         {
             bkgSprite.spriteName = "10020";
         }
-        else if (manualSpend == 10000)
+        else if (manualSpeed == 10000)
         {
             bkgSprite.spriteName = "10030";
         }
-        else if (manualSpend == 1000000)
+        else if (manualSpeed == 1000000)
         {
             bkgSprite.spriteName = "10040_2";
         }
         else
         {
-            Debug.LogError(manualSpend);
+            Debug.LogError(manualSpeed);
         }
         bkgSprite.MakePixelPerfect();
         //30%的放大系数

@@ -20,7 +20,7 @@ public class Init : MonoBehaviour
     public GameObject[] bg;
 
     //声明字体色彩码
-    private string[] all = { "[{0:x6}]各位领导各位来宾：\n[{1:x6}]欢迎来到《愚公移山》2.0-戳屏时代，\n[{2:x6}]请调整好您的状态，清空您的节操；开启蛇精病模式，以免（bian）造成不适。\n[{3:x6}]如果您现在在公共场合，请关掉您的手机电源，\n[{4:x6}]或调至静音模式，或调至飞行模式，\n[{5:x6}]或扔出窗外。\n\n\n[{6:x6}]以下是英文翻译：\n[{7:x6}]Ladies and 乡亲们,\n[{8:x6}]If you can understand English,\n[{9:x6}]Only,\n[{10:x6}]Sorry,\n[{11:x6}]We don’t provide translation service\n[{12:x6}]------------------------------------------------\n[{13:x6}]郑（xi）重（wen）声（le）明（jian）：刷机、恢复出厂设置或卸载游戏将导致游戏数据被清除。\n" };
+    private string[] statementTexts = { "[{0:x6}]各位领导各位来宾：\n[{1:x6}]欢迎来到《愚公移山》2.0-戳屏时代，\n[{2:x6}]请调整好您的状态，清空您的节操；开启蛇精病模式，以免（bian）造成不适。\n[{3:x6}]如果您现在在公共场合，请关掉您的手机电源，\n[{4:x6}]或调至静音模式，或调至飞行模式，\n[{5:x6}]或扔出窗外。\n\n\n[{6:x6}]以下是英文翻译：\n[{7:x6}]Ladies and 乡亲们,\n[{8:x6}]If you can understand English,\n[{9:x6}]Only,\n[{10:x6}]Sorry,\n[{11:x6}]We don’t provide translation service\n[{12:x6}]------------------------------------------------\n[{13:x6}]郑（xi）重（wen）声（le）明（jian）：刷机、恢复出厂设置或卸载游戏将导致游戏数据被清除。\n" };
 
     private static Dictionary<string, string> InitSetting = new Dictionary<string, string>();
 
@@ -81,15 +81,15 @@ public class Init : MonoBehaviour
 			// The font is asked to rasterise these characters; if any pixel in its texture then
 			// has nonzero alpha, the device is taken to render Chinese.
 			dynicfont.RequestCharactersInTexture("愚公移山");
-			Texture2D txut = (Texture2D)dynicfont.material.mainTexture;
+			Texture2D fontTexture = (Texture2D)dynicfont.material.mainTexture;
 			
-			Color[] cc = txut.GetPixels();
-			Debug.Log("length = "+cc.Length);
-			Color c;
-			for(int i = 0; i < cc.Length; i++)
+			Color[] pixels = fontTexture.GetPixels();
+			Debug.Log("length = "+pixels.Length);
+			Color pixel;
+			for(int i = 0; i < pixels.Length; i++)
 			{
-				c = cc[i];
-				if(c.a != 0)
+				pixel = pixels[i];
+				if(pixel.a != 0)
 				{
 					Debug.Log("------------support");
 					return true;
@@ -203,7 +203,7 @@ public class Init : MonoBehaviour
         isShow = PlayerPrefs.GetInt("statementShow2", 0);
         if (isShow == 0)
         {
-            string cell = all[0];
+            string statementText = statementTexts[0];
             // One colour for each of the 14 {n:x6} placeholders in the notice text; all are set to
             // white here.
             uint[] colos = new uint[14];
@@ -213,7 +213,7 @@ public class Init : MonoBehaviour
                 colos[i] = 0xFFFFFF;
             }
 
-              statement.text = string.Format(cell, colos[0],
+              statement.text = string.Format(statementText, colos[0],
                   colos[1],
                   colos[2],
                   colos[3],

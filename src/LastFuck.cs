@@ -92,10 +92,10 @@ public class LastFuck : MonoBehaviour {
 		}
 	}
 
-	public static void AddKill(long l)
+	public static void AddKill(long killed)
 	{
 		// Throws when nothing is recorded; New must have run first.
-		infos[infos.Count - 1].kill += l;
+		infos[infos.Count - 1].kill += killed;
 		if(instance != null)
 		{
 			instance.Redraw();
@@ -160,23 +160,23 @@ public class LastFuck : MonoBehaviour {
 		}
 	}
 
-	private string Convert2String(long c)
+	private string Convert2String(long number)
 	{
 		// Values of 1e8 and above recurse on the quotient, so 250,000,000 becomes "2" followed by
 		// the numberTostring suffix; the remainder is dropped.
-		if(c >= 100000000)
+		if(number >= 100000000)
 		{
-			return Convert2String((c/100000000)) + TxtReader.LocalString("numberTostring");
-		}else if(c  >= 10000000)
+			return Convert2String((number/100000000)) + TxtReader.LocalString("numberTostring");
+		}else if(number  >= 10000000)
 		{
-			return string.Format(TxtReader.LocalString("numberTostring2"), c/10000000);
-		}else if(c >= 1000000)
+			return string.Format(TxtReader.LocalString("numberTostring2"), number/10000000);
+		}else if(number >= 1000000)
 		{
-			return string.Format(TxtReader.LocalString("numberTostring3"), c/1000000);
-		}else if(c >= 10000)
+			return string.Format(TxtReader.LocalString("numberTostring3"), number/1000000);
+		}else if(number >= 10000)
 		{
-			return string.Format(TxtReader.LocalString("numberTostring4"), c/10000);
+			return string.Format(TxtReader.LocalString("numberTostring4"), number/10000);
 		}
-		return c.ToString();
+		return number.ToString();
 	}
 }

@@ -192,11 +192,11 @@ public class LevelInfo : MonoBehaviour {
             // Only tops people up to MaxPerson; it never removes any when the target drops.
             for (int i = count - personRoot.childCount; i > 0; --i)
             {
-                GameObject obj = Util.InstantiateLayer(GameUI.instance.personPrefab, personRoot);
-                obj.GetComponent<Man>().ownerType = Man.OwnerType.Level;
-                obj.GetComponent<Man>().Init(new Vector3(Random.Range(-Util.Width / 2, Util.Width / 2), Random.Range(minY, maxY), 0), new Rect(-Util.Width / 2, rect.y, Util.Width / 2, rect.height),Man.STATUS.正常出来,-1);
-                obj.name = level.index.ToString();
-                obj.SetActive(true);
+                GameObject person = Util.InstantiateLayer(GameUI.instance.personPrefab, personRoot);
+                person.GetComponent<Man>().ownerType = Man.OwnerType.Level;
+                person.GetComponent<Man>().Init(new Vector3(Random.Range(-Util.Width / 2, Util.Width / 2), Random.Range(minY, maxY), 0), new Rect(-Util.Width / 2, rect.y, Util.Width / 2, rect.height),Man.STATUS.正常出来,-1);
+                person.name = level.index.ToString();
+                person.SetActive(true);
             }
     }
 
@@ -211,12 +211,12 @@ public class LevelInfo : MonoBehaviour {
             sprite.transform.localPosition = new Vector3(-Util.Width / 2, sprite.transform.localPosition.y, sprite.transform.localPosition.z);
             sprite.spriteName = level.itemSprite;
         }
-        List<int> MAX_COUNT = new List<int>();
+        List<int> fitCounts = new List<int>();
         foreach (UISprite sprite in lines) {
             // Copies that fit across the screen, rounded to nearest: width 640, scale 1, sprite 60
             // gives 10.67+0.5, so 11.
-            int count = (int)((float)Util.Width / ((UISprite)sprite).transform.localScale.x / (float)width + .5f);
-            MAX_COUNT.Add(count);
+            int count = (int)(Util.Width / sprite.transform.localScale.x / width + .5f);
+            fitCounts.Add(count);
         }
         int total = level.amount;
         for (int i = 0; i < lines.Length; ++i) {
@@ -226,9 +226,9 @@ public class LevelInfo : MonoBehaviour {
                 sprite.gameObject.SetActive(true);
                 // A line takes as many as fit and passes the rest on; units beyond all lines are
                 // not drawn.
-                if (total > MAX_COUNT[i]) {
-                    sprite.width = MAX_COUNT[i] * width;
-                    total -= MAX_COUNT[i];
+                if (total > fitCounts[i]) {
+                    sprite.width = fitCounts[i] * width;
+                    total -= fitCounts[i];
                 }
                 else {
                     sprite.width = total * width;
@@ -258,8 +258,8 @@ public class LevelInfo : MonoBehaviour {
         }
         
         int minX = -Util.Width / 2;
-        int lvlSize = 0;
         int row = 0;
+        int column = 0;
         int offsetY = 0;
         int count = MaxItems;
 
@@ -268,48 +268,48 @@ public class LevelInfo : MonoBehaviour {
             if (i >= count) {
                 break;
             }
-            GameObject item = null; string prefix = null;
+            GameObject item = null; string spriteName = null;
             // Existing children keep their sprite name so the random look stays stable across
             // redraws.
             if (itemRoot.childCount <= i )
             {
                 item = Util.InstantiateLayer(itemPrefab, itemRoot);
-                prefix = (21000 + 5 * Random.Range(0, 5)).ToString();
+                spriteName = (21000 + 5 * Random.Range(0, 5)).ToString();
             }
             else
             {
                 item = itemRoot.GetChild(i).gameObject;
-                prefix = item.GetComponent<UISprite>().spriteName;
+                spriteName = item.GetComponent<UISprite>().spriteName;
             }
             UISprite sprite = item.GetComponent<UISprite>();
-            sprite.spriteName = prefix;
+            sprite.spriteName = spriteName;
             sprite.MakePixelPerfect();
             // Each further row scales by 0.9: row 2 is 81% of full size.
-            int width = (int)((float)sprite.width * Mathf.Pow(.9f, lvlSize));
-            int height = (int)((float)sprite.height * Mathf.Pow(.9f, lvlSize));
-            int gap = 50 - lvlSize * 10;
+            int width = (int)(sprite.width * Mathf.Pow(.9f, row));
+            int height = (int)(sprite.height * Mathf.Pow(.9f, row));
+            int gap = 50 - row * 10;
             if (FrameControl.IsLow) {
                 gap += 10;
             }
             // Vertical step between rows: 18, 11, then 5 for all later rows.
-            int offset = Mathf.Max(5, 25-(lvlSize+1)*7);
+            int rowStep = Mathf.Max(5, 25-(row+1)*7);
             // Gap may go negative so items overlap, but never by more than half a width.
             gap = Mathf.Max(gap, -width/2);
             // Items per row: width 640, item 100, gap 50 gives 690/150 = 4, plus 1 = 5.
-            int total = (Util.Width + gap) / (width + gap) + 1;
-            int posX = minX + row * (width + gap);
+            int perRow = (Util.Width + gap) / (width + gap) + 1;
+            int posX = minX + column * (width + gap);
             item.transform.localPosition = new Vector3(posX, minY+offsetY, 0);
             // Depth rises as y falls, so lower rows draw over higher ones.
             sprite.depth = -(minY + offsetY) + 80;
             sprite.width = width;
             sprite.height = height;
-            item.name = string.Format("{0}_{1}", lvlSize, row);
-            row++;
-            if (row >= total)
+            item.name = string.Format("{0}_{1}", row, column);
+            column++;
+            if (column >= perRow)
             {
-                lvlSize++;
-                row = 0;
-                offsetY += offset;
+                row++;
+                column = 0;
+                offsetY += rowStep;
             }
         }
     }

@@ -235,7 +235,7 @@ public class Man : MonoBehaviour
 		sprite.MakePixelPerfect();
 		// Type 0 is drawn 1.3 times larger, except when flying straight; with integer truncation a
 		// 50 pixel sprite becomes 65.
-		if (type.type == 0 && status != Man.STATUS.直线飞出)
+		if (type.type == ManType.COMMON && status != Man.STATUS.直线飞出)
 		{
 			sprite.width = (int)(sprite.width * 1.3f);
 			sprite.height = (int)(sprite.height * 1.3f);

@@ -10,10 +10,10 @@ public class MyAchievement : MonoBehaviour {
 	}
 	
 	public void Redraw(){
-		// Cells per row at a 130-unit pitch with a 20-unit margin; more centres the row, assuming
+		// Cells per row at a 130-unit pitch with a 20-unit margin; startX centres the row, assuming
 		// 110-wide items with 20 gaps.
-		int every = (Util.Width - 20) / 130;
-		int more =((Util.Width -  every*110 - (every-1)* 20)) / 2 +110/2;
+		int perRow = (Util.Width - 20) / 130;
+		int startX =((Util.Width -  perRow*110 - (perRow-1)* 20)) / 2 +110/2;
 		int i = 0;
 		float y = 0;
 		// Item ids 0 to 399 are scanned; ids not present or with zero count are skipped and take
@@ -25,10 +25,10 @@ public class MyAchievement : MonoBehaviour {
 			ItemCtr item = go.GetComponent<ItemCtr>();
 			item.item = Factory.items[idx];
 			
-			var a = -Util.Width/2+ more + 130 * (i % every);
-			var b = (int)(go.transform.localPosition.y - 130 * (i / every));
-			go.transform.localPosition = new Vector3(a, b, 0);
-			y = b;
+			var cellX = -Util.Width/2+ startX + 130 * (i % perRow);
+			var cellY = (int)(go.transform.localPosition.y - 130 * (i / perRow));
+			go.transform.localPosition = new Vector3(cellX, cellY, 0);
+			y = cellY;
 			go.GetComponent<UIDragScrollView>().scrollView = NGUITools.FindInParents<UIScrollView> (gameObject);
 			i++;
 		}

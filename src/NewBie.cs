@@ -56,7 +56,7 @@ public class NewBie : MonoBehaviour {
 		// instance must be set before step is assigned, because the setter calls Redraw which
 		// dereferences instance.
 		instance = this;
-        step = (NewBieStep)PlayerPrefs.GetInt("newbie", 0); 
+        step = (NewBieStep)PlayerPrefs.GetInt("newbie", (int)NewBieStep.CLICK_HOUSE); 
         step_notify = (NewBieStep)PlayerPrefs.GetInt("newbie_notify", (int)NewBieStep.END);
 	}
 

@@ -205,30 +205,30 @@ public class Operate : MonoBehaviour
 				// Picks the mountain to show: level 1 if unpassed, otherwise the first unpassed
 				// level whose predecessor is passed. With several matches, the last one iterated
 				// wins.
-				foreach (MountainInfo value3 in Factory.mountains.Values)
+				foreach (MountainInfo mountain in Factory.mountains.Values)
 				{
-					if (value3.level == 1 && !value3.passed)
+					if (mountain.level == 1 && !mountain.passed)
 					{
-						Mountain.instance.info = value3;
+						Mountain.instance.info = mountain;
 					}
-					if (value3.level > 1 && value3.level < 70 && !value3.passed && value3.GetPre().passed)
+					if (mountain.level > 1 && mountain.level < 70 && !mountain.passed && mountain.GetPre().passed)
 					{
-						Mountain.instance.info = value3;
+						Mountain.instance.info = mountain;
 						// Pages hold 5 levels each, 400 units apart. Levels that are multiples of
 						// 5 stay on the previous page. Example: level 7 gives -155 - 400 = -555,
 						// and level 10 also gives -555.
 						if (Mountain.instance.info.level % 5 != 0)
 						{
-							SpringPanel.Begin(Mountain.instance.scrollView.gameObject, new Vector3(-155f + (float)(Mountain.instance.info.level / 5) * -400f, 0f, 0f), 5f);
+							SpringPanel.Begin(Mountain.instance.scrollView.gameObject, new Vector3(-155f + (Mountain.instance.info.level / 5) * -400f, 0f, 0f), 5f);
 						}
 						else
 						{
-							SpringPanel.Begin(Mountain.instance.scrollView.gameObject, new Vector3(-155f + (float)(Mountain.instance.info.level / 5 - 1) * -400f, 0f, 0f), 5f);
+							SpringPanel.Begin(Mountain.instance.scrollView.gameObject, new Vector3(-155f + (Mountain.instance.info.level / 5 - 1) * -400f, 0f, 0f), 5f);
 						}
 					}
-					if (value3.level == 70 && !value3.passed && value3.GetPre().passed)
+					if (mountain.level == 70 && !mountain.passed && mountain.GetPre().passed)
 					{
-						Mountain.instance.info = value3;
+						Mountain.instance.info = mountain;
 						SpringPanel.Begin(Mountain.instance.scrollView.gameObject, new Vector3(-5355f, 0f, 0f), 5f);
 					}
 				}
@@ -253,13 +253,13 @@ public class Operate : MonoBehaviour
 		};
 		// On screens narrower than 2:3 (640x960), x positions are scaled by aspect / (2/3). For
 		// example, 9:16 gives 0.5625 * 1.5 ≈ 0.84. The mountain button is not moved.
-		float f = (float)Screen.width / (float)Screen.height;
-		if (f < 16f / 24f)
+		float aspect = (float)Screen.width / Screen.height;
+		if (aspect < 16f / 24f)
 		{
-			gameBtn.transform.localPosition = new Vector3(f * 960f / 640f * gameBtn.transform.localPosition.x, gameBtn.transform.localPosition.y, gameBtn.transform.localPosition.z);
-			storeBtn.transform.localPosition = new Vector3(f * 960f / 640f * storeBtn.transform.localPosition.x, storeBtn.transform.localPosition.y, storeBtn.transform.localPosition.z);
-			achiBtn.transform.localPosition = new Vector3(f * 960f / 640f * achiBtn.transform.localPosition.x, achiBtn.transform.localPosition.y, achiBtn.transform.localPosition.z);
-			systemBtn.transform.localPosition = new Vector3(f * 960f / 640f * systemBtn.transform.localPosition.x, systemBtn.transform.localPosition.y, systemBtn.transform.localPosition.z);
+			gameBtn.transform.localPosition = new Vector3(aspect * 960f / 640f * gameBtn.transform.localPosition.x, gameBtn.transform.localPosition.y, gameBtn.transform.localPosition.z);
+			storeBtn.transform.localPosition = new Vector3(aspect * 960f / 640f * storeBtn.transform.localPosition.x, storeBtn.transform.localPosition.y, storeBtn.transform.localPosition.z);
+			achiBtn.transform.localPosition = new Vector3(aspect * 960f / 640f * achiBtn.transform.localPosition.x, achiBtn.transform.localPosition.y, achiBtn.transform.localPosition.z);
+			systemBtn.transform.localPosition = new Vector3(aspect * 960f / 640f * systemBtn.transform.localPosition.x, systemBtn.transform.localPosition.y, systemBtn.transform.localPosition.z);
 		}
 	}
 
@@ -317,19 +317,19 @@ public class Operate : MonoBehaviour
 		{
 			return;
 		}
-		foreach (Item value in Factory.items.Values)
+		foreach (Item item in Factory.items.Values)
 		{
 			// An item counts as new when it is unlocked, visible, unowned and not yet listed in
 			// StoreUI.list.
-			if (!value.IsLock && value.Visial && value.count == 0L && !StoreUI.list.Contains(value.index))
+			if (!item.IsLock && item.Visial && item.count == 0L && !StoreUI.list.Contains(item.index))
 			{
 				instance.storeFlag.SetActive(true);
 				return;
 			}
 		}
-		foreach (SkillItem value2 in Factory.skillitems.Values)
+		foreach (SkillItem skillItem in Factory.skillitems.Values)
 		{
-			if (!value2.IsLock && value2.count == 0)
+			if (!skillItem.IsLock && skillItem.count == 0)
 			{
 				instance.storeFlag.SetActive(true);
 				return;
@@ -366,17 +366,16 @@ public class Operate : MonoBehaviour
 		// The delay lets the game tab render before the screenshot is taken.
 		yield return new WaitForSeconds(0.5f);
 		long total = (long)Factory.Total;
-		Texture t = Util.ScreenShot();
-		WeiXin.Show(t, total);
+		WeiXin.Show(Util.ScreenShot(), total);
 	}
 
 	public static void MarkAll()
 	{
-		foreach (Item value in Factory.items.Values)
+		foreach (Item item in Factory.items.Values)
 		{
-			if (!value.IsLock && value.Visial && value.count == 0L && !StoreUI.list.Contains(value.index))
+			if (!item.IsLock && item.Visial && item.count == 0L && !StoreUI.list.Contains(item.index))
 			{
-				StoreUI.list.Add(value.index);
+				StoreUI.list.Add(item.index);
 			}
 		}
 		instance.storeFlag.SetActive(false);

@@ -8,14 +8,14 @@ using UnityEngine;
 public class PersonPool
 {
     public static int Count = 0;
-    static private Queue<GameObject> list = new Queue<GameObject>(); 
+    static private Queue<GameObject> idle = new Queue<GameObject>(); 
     public static void Init(Transform root)
     {
         for (int i = 0; i < 30; ++i)
         {
-            list.Enqueue(Util.InstantiateLayer(GameUI.instance.personPrefab, root));
+            idle.Enqueue(Util.InstantiateLayer(GameUI.instance.personPrefab, root));
         }
-        foreach (GameObject go in list)
+        foreach (GameObject go in idle)
         {
             go.name = "unuse";
             go.SetActive(false);
@@ -28,11 +28,11 @@ public class PersonPool
     public static GameObject Pop(Transform root)
     {
         ++Count;
-        if (list.Count == 0)
+        if (idle.Count == 0)
         {
-            list.Enqueue(Util.InstantiateLayer(GameUI.instance.personPrefab, root));
+            idle.Enqueue(Util.InstantiateLayer(GameUI.instance.personPrefab, root));
         }
-        GameObject go = list.Dequeue();
+        GameObject go = idle.Dequeue();
         go.name = "man";
         return go;
     }
@@ -45,7 +45,7 @@ public class PersonPool
          --Count;
          person.SetActive(false);
          person.name = "unuse";
-         list.Enqueue(person);
+         idle.Enqueue(person);
 
         if (Man.mans.Contains(person.GetComponent<Man>()))
         {

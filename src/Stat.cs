@@ -24,9 +24,9 @@ public class Stat : MonoBehaviour
 		get
 		{
 			long total = 0;
-			foreach(long l in eats)
+			foreach(long eaten in eats)
 			{
-				total += l;
+				total += eaten;
 			}
 			return total;
         }
@@ -38,8 +38,7 @@ public class Stat : MonoBehaviour
 		{
 			// Values are stored as strings so the whole long range fits, which PlayerPrefs.SetInt
 			// would not hold.
-			string str = PlayerPrefs.GetString("eat" + i, "0");
-			eats[i] = System.Convert.ToInt64(str);
+			eats[i] = System.Convert.ToInt64(PlayerPrefs.GetString("eat" + i, "0"));
 		}
 		maxPeople = System.Convert.ToInt64(PlayerPrefs.GetString("max_people", "0"));
 		clickTimes = System.Convert.ToInt64(PlayerPrefs.GetString("click_times", "0"));

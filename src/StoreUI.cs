@@ -24,12 +24,12 @@ public class StoreUI : MonoBehaviour
     /// </summary>
     public static void Save()
 	{
-		string temp = string.Empty;
+		string stored = string.Empty;
 		foreach(int id in list)
 		{
-			temp += (id + ",");
+			stored += (id + ",");
 		}
-		PlayerPrefs.SetString("store_list", temp);
+		PlayerPrefs.SetString("store_list", stored);
 	}
 	/// <summary>
 	/// Appends to the existing list rather than replacing it, so calling it twice duplicates ids; a
@@ -37,8 +37,8 @@ public class StoreUI : MonoBehaviour
 	/// </summary>
 	public static void Restore()
 	{
-		string[] strs = PlayerPrefs.GetString("store_list", string.Empty).Split(",".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
-		foreach(string id in strs)
+		string[] ids = PlayerPrefs.GetString("store_list", string.Empty).Split(",".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+		foreach(string id in ids)
 		{
 			list.Add(System.Convert.ToInt32(id));
 		}
@@ -50,10 +50,10 @@ public class StoreUI : MonoBehaviour
     void Start()
     {
         // Columns that fit the virtual width: with Width 1440, (1440-20)/130 = 10 columns.
-        int LINE = (Util.Width - SEP) / (LEN + SEP);
+        int perRow = (Util.Width - SEP) / (LEN + SEP);
         // Left margin that centres the row plus half a cell, because icons are positioned by their
         // centre.
-        int offset = ((Util.Width - LINE * LEN - (LINE-1) * SEP) / 2) + LEN / 2;
+        int offset = ((Util.Width - perRow * LEN - (perRow-1) * SEP) / 2) + LEN / 2;
         int i = 0;
         // Ids are scanned up to 400 and gaps are skipped, so i counts only placed icons and the
         // grid has no holes.
@@ -64,8 +64,8 @@ public class StoreUI : MonoBehaviour
 			GameObject icon = Util.InstantiateLayer(itemPrefab, root);
             ItemCtr ctr = icon.GetComponent<ItemCtr>();
             ctr.item = Factory.items[id];
-            int x = -Util.Width / 2 + offset + (LEN + SEP) * (i % LINE);
-            int y = (int)(icon.transform.localPosition.y - (LEN + SEP) * (i / LINE));
+            int x = -Util.Width / 2 + offset + (LEN + SEP) * (i % perRow);
+            int y = (int)(icon.transform.localPosition.y - (LEN + SEP) * (i / perRow));
 			icon.transform.localPosition = new Vector3(x, y, 0);
             icon.GetComponent<UIDragScrollView>().scrollView = transform.parent.GetComponent<UIScrollView>();
             if (ctr.item.index == 20)
@@ -96,7 +96,6 @@ public class StoreUI : MonoBehaviour
             SkillCtr ctr = icon.GetComponent<SkillCtr>();
             ctr.item = Factory.skillitems[id];
             icon.transform.localPosition = new Vector3(-225 + 90 * (id - 1000), -65, 0);
-            Vector3 scale = new Vector3(0.6f, 0.6f, 0);
             icon.GetComponent<UIDragScrollView>().scrollView = transform.parent.GetComponent<UIScrollView>();
 
             if (ctr.item.index == 1000)

@@ -57,45 +57,45 @@ public class TitleInfo : MonoBehaviour {
     /// </summary>
     int CalcWinner2(double speed)
     {
-        double w = 0;
+        double percent = 0;
         if (speed < 1000 * 1000)
         {//100W
-            w = speed / 50000;
-            w = w < 1 ? 1 : w;
+            percent = speed / 50000;
+            percent = percent < 1 ? 1 : percent;
         }
         else if (speed < 10 * 1000 * 1000)
         {
-            w = 20 + (speed - 1000 * 1000) / 900000.0f;
+            percent = 20 + (speed - 1000 * 1000) / 900000.0f;
         }
         else if (speed < 100 * 1000 * 1000)
         {
-            w = 30 + (speed - 10000 * 1000) / 6000000.0f;
+            percent = 30 + (speed - 10000 * 1000) / 6000000.0f;
         }
         else if (speed < 1000 * 1 * 1000 * 1000)
         {
-            w = 45 + (speed - 100 * 1000 * 1000) / 90000000.0f;
+            percent = 45 + (speed - 100 * 1000 * 1000) / 90000000.0f;
         }
         else if (speed < 10L * 1000 * 1000 * 1000)
         {
-            w = 55 + (speed - 1 * 1000 * 1000 * 1000) / 600000000.0;
+            percent = 55 + (speed - 1 * 1000 * 1000 * 1000) / 600000000.0;
         }
         else if (speed < 5L * 10000 * 1000 * 1000)
         {
-            w = 70 + (speed - 10L * 1000 * 1000 * 1000) / 4000000000.0;
+            percent = 70 + (speed - 10L * 1000 * 1000 * 1000) / 4000000000.0;
         }
         else if (speed < 10L * 10000 * 1000 * 1000)
         {
-            w = 80 + (speed - 50L * 1000 * 1000 * 1000) / (50000000000.0 / 15.0);
+            percent = 80 + (speed - 50L * 1000 * 1000 * 1000) / (50000000000.0 / 15.0);
         }
         else if (speed < 1000L * 1000 * 1000 * 1000)
         {
-            w = 95 + (speed - 100L * 1000 * 1000 * 1000) / 225000000000.0;
+            percent = 95 + (speed - 100L * 1000 * 1000 * 1000) / 225000000000.0;
         }
         else
         {
-            w = 99;
+            percent = 99;
         }
 
-        return (int)w;
+        return (int)percent;
     }
 }

@@ -42,12 +42,12 @@ public class WeiXin : MonoBehaviour {
     /// </summary>
     public static void Restore()
     {
-        string dtTemp = PlayerPrefs.GetString("weixin", string.Empty);
-        if (!string.IsNullOrEmpty(dtTemp))
+        string savedTime = PlayerPrefs.GetString("weixin", string.Empty);
+        if (!string.IsNullOrEmpty(savedTime))
         {
             try
             {
-                dt = DateTime.FromFileTime(Convert.ToInt64(dtTemp));
+                dt = DateTime.FromFileTime(Convert.ToInt64(savedTime));
             }
             catch { }
         }
@@ -249,13 +249,13 @@ public class WeiXin : MonoBehaviour {
         }
     }
 
-    private string getdesc(int t)
+    private string getdesc(int id)
     {
         foreach(List<AchievementInfo> achis in Achievement.allAch.Values)
         {
             foreach(AchievementInfo ac in achis)
             {
-                if(ac.id==t)
+                if(ac.id==id)
                 {
                     return string.Format("{0}",ac.shareDesc);
 
